@@ -8,10 +8,11 @@ public class DebugGiveCredits : MonoBehaviour
     {
         // An amount of -1 clears the balance, but it also adds that negative value to the lifetime
         // total.
+        int Add = Amount;
         if (Amount == -1)
-            Amount = -CreditsManager.Instance.GetCreditBalance();
+            Add = -CreditsManager.Instance.GetCreditBalance();
 
-        CreditsManager.Instance.AddCredits(Amount);
+        CreditsManager.Instance.AddCredits(Add);
         TopDockManager.Instance.UpdateDockData();
     }
 }

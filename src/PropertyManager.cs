@@ -214,7 +214,7 @@ public class PropertyManager : MonoBehaviour {
 			break;
 		/* Spend a total of 15s, 30s, 100s, 200s, 500s and 1000 seconds mid-air doing jumps */
 		case 5:
-			ReturnString = HC ? "Spent a total of 15 seconds mid-air doing jumps!" : "Spend a total of 15 minutes mid-air doing jumps";
+			ReturnString = HC ? "Spent a total of 15 seconds mid-air doing jumps!" : "Spend a total of 15 seconds mid-air doing jumps";
 			break;
 		case 9:
 			ReturnString = HC ? "Spent a total of 30 seconds mid-air doing jumps!" : "Spend a total of 30 seconds mid-air doing jumps";

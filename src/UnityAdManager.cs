@@ -40,8 +40,8 @@ public class UnityAdManager : MonoBehaviour {
 	string TextFriendlyNextAdTime() {
 		int LoadedTimestamp = PlayerPrefs.GetInt("LastAdTimestamp", 0);
 		
-		System.DateTime Date = System.DateTime.UtcNow;
-		Date = Date.AddSeconds(LoadedTimestamp).ToLocalTime();
+		System.DateTime Date = System.DateTime.MinValue;
+		Date = Date.AddSeconds(LoadedTimestamp + 12 * 60 * 60 - PropertyManager.Instance.GetNowTimestamp());
 		
 		return (Date.Hour != 1 ? Date.Hour + " hours" : Date.Hour + " hour") + " " + (Date.Minute != 1 ? Date.Minute + " minutes" : Date.Minute + " minute");
 	}
