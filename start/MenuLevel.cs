@@ -19,7 +19,6 @@ public static partial class MenuLevel {
 	static VehicleSetupManager VehicleSetup;
 	static LoadingOverlayManager Loading;
 	static StuntManager Stunts;
-	static SoundManager Sound;
 	static GameObject MenuCamera;
 
 	public static void Build() {
@@ -38,7 +37,7 @@ public static partial class MenuLevel {
 		Add<GoogleAnalytics>("GoogleAnalytics", Managers);
 		Add<AdMob_Manager>("AdMob_Manager", Managers);
 		Add<SaveHackCheck>("SaveHackCheck", Managers);
-		Sound = Add<SoundManager>("SoundManager", Managers);
+		SoundManager Sound = Add<SoundManager>("SoundManager", Managers);
 		Sound.PopUpSFX1 = Add<AudioSource>("PopUp SFX", Sound.gameObject);
 		Add<CreditsManager>("CreditsManager", Managers);
 		Add<VehicleManager>("VehicleManager", Managers);

@@ -8,23 +8,26 @@ using UnityEngine;
 /// <summary>
 /// The host: builds the levels, loads the menu and plays a player's typed commands, one a line, on
 /// the engine stand-in. There is no physics world, so the host also gives the physics engine's
-/// events (touch, crash, lift) to the current car.
+/// events (touch, crash, lift, flip) to the current car.
 /// </summary>
 public static class Host {
 	// Script execution order, as the engine's settings give it: the managers wake (and start) before
-	// the UI scripts, PropertyManager first, IAS_Manager before GoogleAnalytics; ScreenManager starts
-	// last, once every manager has loaded its data.
+	// the UI scripts, PropertyManager first of those that others read, IAS_Manager before
+	// GoogleAnalytics; ScreenManager starts last, once every manager has loaded its data.
+	// Backscreen_Manager (which reads no other script) runs before PropertyManager, so that on the
+	// back key its slow-down comes first and PropertyManager's pause (time scale 0) holds.
 	static readonly Type[] ManagerOrder = {
-		typeof(PropertyManager), typeof(IAS_Manager), typeof(GoogleAnalytics), typeof(SaveHackCheck), typeof(AdMob_Manager),
-		typeof(SoundManager), typeof(CreditsManager), typeof(VehicleTableManager), typeof(UpgradesTableManager),
+		typeof(Backscreen_Manager), typeof(PropertyManager), typeof(IAS_Manager), typeof(GoogleAnalytics), typeof(SaveHackCheck),
+		typeof(AdMob_Manager), typeof(SoundManager), typeof(CreditsManager), typeof(VehicleTableManager), typeof(UpgradesTableManager),
 		typeof(VehicleManager), typeof(ItemManager), typeof(UnityAdManager), typeof(TutorialManager), typeof(HelpScreenManager),
-		typeof(StuntManager), typeof(LoadingOverlayManager), typeof(PreloadManager), typeof(Backscreen_Manager),
-		typeof(VehicleSetupManager), typeof(CameraMenuMovement), typeof(TopDockManager), typeof(LeftDockManager),
-		typeof(BottomDockManager), typeof(RightDockManager), typeof(TrafficManager), typeof(MissionManager),
+		typeof(StuntManager), typeof(LoadingOverlayManager), typeof(PreloadManager), typeof(VehicleSetupManager),
+		typeof(CameraMenuMovement), typeof(TopDockManager), typeof(LeftDockManager), typeof(BottomDockManager),
+		typeof(RightDockManager), typeof(TrafficManager), typeof(MissionManager),
 	};
 
-	// How long the game runs after a command so that clicks and tweens settle
-	const float SettleTime = 0.1f;
+	// How long the game runs after a command so that clicks settle: a dock's tween (0.25 s) has
+	// moved the old dock out and the new one in
+	const float SettleTime = 0.3f;
 
 	static readonly Regex Markup = new Regex (@"\[([0-9A-Fa-f]{6}|-)\]");
 
@@ -178,8 +181,15 @@ public static class Host {
 			Engine.Run (Words.Length > 0 ? Number (Words [0]) : 0);
 			Wheels.ForEach (W => W.isGrounded = true);
 			break;
+		case "flip":
+			// The car rolls onto its roof (or, flipped, back onto its wheels)
+			Car = CurrentCar ();
+			if (Car != null) {
+				Car.transform.rotation = Car.transform.rotation * Quaternion.Euler (0, 0, 180);
+			}
+			break;
 		default:
-			Console.WriteLine ("Unknown command: " + Verb + " (commands: click, press, release, drag, key, wait, focus, screen, quit, touch, crash, lift)");
+			Console.WriteLine ("Unknown command: " + Verb + " (commands: click, press, release, drag, key, wait, focus, screen, quit, touch, crash, lift, flip)");
 			return;
 		}
 

@@ -51,7 +51,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public void Play() { }   // nothing is rendered
+        public int plays { get; private set; }   // nothing is rendered: plays are counted
+        public void Play() { plays++; }
     }
 
     public class Camera : Behaviour { }
