@@ -45,8 +45,8 @@ public class ComponentTests : GameTest {
 
 	[Fact]
 	public void GuideArrowTurnsToTheNearestUnvisitedPointOrTowardsCamp() {
-		// A route out of camp along z: ids in order of distance from camp, the return-only one beside it
-		Transform[] Points = { At ("Waypoint", 0, 100).transform, At ("Waypoint", 0, 200).transform,
+		// A route out of camp, not listed in order of distance from camp, the return-only one beside it
+		Transform[] Points = { At ("Waypoint", 60, 260).transform, At ("Waypoint", 0, 100).transform,
 			At ("Waypoint_RO", 40, 270).transform, At ("Waypoint", 0, 300).transform };
 		Transform Near = At ("Spawn", -60, 280).transform, Far = At ("Spawn", 0, -100).transform;
 		RandomCollectableSpawner Spawner = null;
@@ -68,19 +68,20 @@ public class ComponentTests : GameTest {
 		Assert.Equal (new[] { Far, Near }, Spawner.possibleSpawns);
 		Assert.Equal (new[] { Far.position, Near.position, Far.position }, Spawner.activeSpawns.Select (t => t.position));
 
-		// The point 20 m ahead leads until reached; then the collectable (60 m) beats the waypoint at 80 m
+		// The point 20 m ahead leads until reached; then the collectable (60 m) beats the waypoint at 63 m
 		Engine.RunFrame ();
-		Assert.Equal (new[] { 3, 1, 0 }, Map.WaypointInfo.Values);
+		Assert.Equal (new[] { 3, 0, 1 }, Map.WaypointInfo.Values);
 		Assert.Equal (new[] { 1, 0 }, Map.CollectableInfo.Values);
 		Facing (Vector3.forward, Arrow.transform);
 		Engine.Run (2);
-		Assert.Equal (new[] { 1, 0 }, Map.WaypointInfo.Values);
+		Assert.Equal (new[] { 0, 1 }, Map.WaypointInfo.Values);
 		Facing (-Vector3.right, Arrow.transform);
 
-		// Returning: the return-only point joins (never counted as visited), the arrow heads for camp
+		// Returning: the return-only point joins (never counted as visited); of the three nearest, the arrow
+		// takes the one nearest to camp
 		collectableManager.Instance.ArrowReturnMode = true;
 		Engine.Run (2);
-		Assert.Equal (new[] { 2, 1, 0 }, Map.WaypointInfo.Values);
+		Assert.Equal (new[] { 2, 0, 1 }, Map.WaypointInfo.Values);
 		Facing (-Vector3.forward, Arrow.transform);
 	}
 
