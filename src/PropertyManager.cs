@@ -67,6 +67,9 @@ public class PropertyManager : MonoBehaviour {
 		}
 
 		MissionsPassedSinceFail = PlayerPrefs.GetInt("MissionsPassedSinceFail", 0);
+		TotalMissionsAttempted = PlayerPrefs.GetInt("TotalMissionsAttempted", 0);
+		TotalMissionsCompleted = PlayerPrefs.GetInt("TotalMissionsCompleted", 0);
+		FastestMissionCompletion = PlayerPrefs.GetFloat("FastestMissionCompletion", -1);
 
 		// Fixed once at wake from the inspector store choice, so changing StoreBuild later does
 		// not update the link.
@@ -95,7 +98,7 @@ public class PropertyManager : MonoBehaviour {
 		// The saved value is seconds since the Unix epoch in UTC. Adding them and converting to
 		// local time gives the stored day in local calendar terms.
 		CheckLaunchDate = CheckLaunchDate.AddSeconds(TimestampToConvert).ToLocalTime();
-		DateTime NowDateTime = DateTime.UtcNow;
+		DateTime NowDateTime = DateTime.Now;
 		// Seconds since the last launch; for example, 90000 seconds since the last launch picks
 		// the "Welcome back" range up to one day and falls short of the two-day message.
 		int TimeStampDifference = GetNowTimestamp() - GetInputTimestamp(CheckLaunchDate);
@@ -925,7 +928,7 @@ public class PropertyManager : MonoBehaviour {
 	}
 
 	public void PauseGame(bool DoPause, bool IsSecondary = false, bool PauseAudio = true) {
-		if (IsSecondary) {
+		if (IsSecondary && DoPause) {
 			// The current pause state is stored before the early return, so it is recorded even
 			// when no change follows.
 			StoredPauseState = IsPaused;

@@ -52,6 +52,8 @@ public class ScreenManager : MonoBehaviour {
 			// Builds the category list, which sets the title
 			UpgradesTableManager.Instance.GenerateIcons (0);
 			DockName = "VehicleUpgrades";
+			// The car being upgraded is shown (a purchase or equip may have changed it)
+			VehicleSetupManager.Instance.SetCurrentVehicleActive (true);
 			CameraDestination = 2;
 			break;
 		case "Options":

@@ -39,6 +39,8 @@ public static partial class MenuLevel {
 		T.ScreenName = Label("Screen Name", Bar);
 		T.CurrentVehicle = Label("Current Vehicle", Bar);
 		T.CreditsAmount = Label("Credits", Bar);
+		// Kept live, so a reward on a menu (an advert, an achievement) shows at once
+		T.CreditsAmount.gameObject.AddComponent<SelfCreditAmount>().SelfLabel = T.CreditsAmount;
 		for (int i = 0; i < 5; i++) {
 			T.Stars.Add(Sprite("Vehicle Star " + i, Bar, "star"));
 		}

@@ -185,13 +185,6 @@ public abstract class UITweener : MonoBehaviour
 	protected abstract void OnUpdate(float factor);
 }
 
-public class TweenPosition : UITweener
-{
-	public Vector3 from, to;
-
-	protected override void OnUpdate(float factor) { transform.localPosition = from + (to - from) * factor; }
-}
-
 public class TweenScale : UITweener
 {
 	public Vector3 from = Vector3.one, to = Vector3.one;

@@ -55,7 +55,7 @@ namespace UnityEngine
                 down.Clear(); down.UnionWith(pressed); pressed.Clear();
                 foreach (var op in loads.ToArray())
                 {
-                    if (++op.frames < 10) { op.progress = op.frames / 10f; continue; }
+                    if (++op.frames < 30) { op.progress = op.frames / 30f; continue; }
                     loads.Remove(op);
                     Build(op.build);
                     op.progress = 1; op.isDone = true;

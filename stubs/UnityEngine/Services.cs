@@ -101,7 +101,7 @@ namespace UnityEngine
 
     public enum SystemLanguage { English = 10 }
 
-    // Progress rises 0.1 a frame; on the tenth frame the level is built and the operation is done.
+    // Progress rises 1/30 a frame; on the thirtieth frame (half a second) the level is built and the operation is done.
     public class AsyncOperation : YieldInstruction
     {
         internal Action build;
