@@ -214,13 +214,7 @@ public class VehicleSetupManager : MonoBehaviour {
 	// ItemID is the item's index in its category (1 Wheels, 4 Sirens, 5 Window Tint); -1 shows the
 	// equipped one, or none
 	public void UpdateWheelMaterial(int ItemID) {
-		List<GameObject> Looks = CurrentCarHandler.WheelLooks;
-		if (ItemID < 0) {
-			ItemID = GetEquipedItemID (1);
-		}
-		for (int i = 0; i < Looks.Count; i++) {
-			Looks [i].SetActive (i == ItemID);
-		}
+		ShowLook (CurrentCarHandler.WheelLooks, ItemID < 0 ? GetEquipedItemID (1) : ItemID);
 	}
 
 	public void UpdateSirenID(int ItemID) {
@@ -236,10 +230,10 @@ public class VehicleSetupManager : MonoBehaviour {
 	}
 
 	public void UpdateWindowID(int ItemID) {
-		List<GameObject> Looks = CurrentCarHandler.WindowLooks;
-		if (ItemID < 0) {
-			ItemID = GetEquipedItemID (5);
-		}
+		ShowLook (CurrentCarHandler.WindowLooks, ItemID < 0 ? GetEquipedItemID (5) : ItemID);
+	}
+
+	void ShowLook(List<GameObject> Looks, int ItemID) {
 		for (int i = 0; i < Looks.Count; i++) {
 			Looks [i].SetActive (i == ItemID);
 		}
