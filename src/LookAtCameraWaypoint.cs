@@ -19,8 +19,8 @@ public class LookAtCameraWaypoint : MonoBehaviour {
 		if (collectableManager.Instance.ArrowReturnMode)
 		{
 			// In return mode the arrow picks among the three nearest waypoints, comparing their camp
-			// distances (their ClosestCampInfo keys), and points at the first one nearer camp than the next.
-			if (ClassScript.ClosestCampInfo.Keys[ClassScript.ClosestCampInfo.IndexOfValue(ClassScript.WaypointInfo.Values[0])] < ClassScript.ClosestCampInfo.Keys[ClassScript.ClosestCampInfo.IndexOfValue(ClassScript.WaypointInfo.Values[1])])
+			// distances, and points at the first one nearer camp than the next.
+			if (CampDistance(ClassScript.WaypointInfo.Values[0]) < CampDistance(ClassScript.WaypointInfo.Values[1]))
 			{
 				
 				Transform QWE = ClassScript.ArrowWaypoint[ClassScript.WaypointInfo.Values[0]];
@@ -29,7 +29,7 @@ public class LookAtCameraWaypoint : MonoBehaviour {
 				// Slerp by deltaTime*5 eases the arrow toward the target rather than snapping.
 				this.transform.rotation = Quaternion.Slerp(this.transform.rotation, rotation, Time.deltaTime * ArrowSpeedSmooth);
 			}
-			else if (ClassScript.ClosestCampInfo.Keys[ClassScript.ClosestCampInfo.IndexOfValue(ClassScript.WaypointInfo.Values[1])] < ClassScript.ClosestCampInfo.Keys[ClassScript.ClosestCampInfo.IndexOfValue(ClassScript.WaypointInfo.Values[2])])
+			else if (CampDistance(ClassScript.WaypointInfo.Values[1]) < CampDistance(ClassScript.WaypointInfo.Values[2]))
 			{
 				
 				Transform QWE = ClassScript.ArrowWaypoint[ClassScript.WaypointInfo.Values[1]];
@@ -66,4 +66,10 @@ public class LookAtCameraWaypoint : MonoBehaviour {
 			}
 		}
     }
+
+	// Measured here, as ClosestCampInfo keeps only the first of waypoints at equal distances from camp
+	float CampDistance(int id)
+	{
+		return Vector3.Distance(collectableManager.Instance.transform.position, ArrowWaypointMapping.Instance.ArrowWaypoint[id].position);
+	}
 }

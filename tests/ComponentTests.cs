@@ -47,7 +47,7 @@ public class ComponentTests : GameTest {
 	public void GuideArrowTurnsToTheNearestUnvisitedPointOrTowardsCamp() {
 		// A route out of camp, not listed in order of distance from camp, the return-only one beside it
 		Transform[] Points = { At ("Waypoint", 60, 260).transform, At ("Waypoint", 0, 100).transform,
-			At ("Waypoint_RO", 40, 270).transform, At ("Waypoint", 0, 300).transform };
+			At ("Waypoint_RO", 40, 270).transform, At ("Waypoint", 0, 300).transform, At ("Waypoint", -100, 0).transform };
 		Transform Near = At ("Spawn", -60, 280).transform, Far = At ("Spawn", 0, -100).transform;
 		RandomCollectableSpawner Spawner = null;
 		ArrowWaypointMapping Map = null;
@@ -70,19 +70,25 @@ public class ComponentTests : GameTest {
 
 		// The point 20 m ahead leads until reached; then the collectable (60 m) beats the waypoint at 63 m
 		Engine.RunFrame ();
-		Assert.Equal (new[] { 3, 0, 1 }, Map.WaypointInfo.Values);
+		Assert.Equal (new[] { 3, 0, 1, 4 }, Map.WaypointInfo.Values);
 		Assert.Equal (new[] { 1, 0 }, Map.CollectableInfo.Values);
 		Facing (Vector3.forward, Arrow.transform);
 		Engine.Run (2);
-		Assert.Equal (new[] { 0, 1 }, Map.WaypointInfo.Values);
+		Assert.Equal (new[] { 0, 1, 4 }, Map.WaypointInfo.Values);
 		Facing (-Vector3.right, Arrow.transform);
 
 		// Returning: the return-only point joins (never counted as visited); of the three nearest, the arrow
 		// takes the one nearest to camp
 		collectableManager.Instance.ArrowReturnMode = true;
 		Engine.Run (2);
-		Assert.Equal (new[] { 2, 0, 1 }, Map.WaypointInfo.Values);
+		Assert.Equal (new[] { 2, 0, 1, 4 }, Map.WaypointInfo.Values);
 		Facing (-Vector3.forward, Arrow.transform);
+
+		// Two of the three nearest as far from camp (100 m), the camp list holding only the first of them
+		collectableManager.Instance.playerVehicle.transform.position = Arrow.transform.position = new Vector3 (-60, 0, 40);
+		Engine.Run (2);
+		Assert.Equal (new[] { 4, 1, 0, 2 }, Map.WaypointInfo.Values);
+		Facing (new Vector3 (1, 0, 1).normalized, Arrow.transform);
 	}
 
 	[Fact]
