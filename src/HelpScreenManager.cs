@@ -141,12 +141,13 @@ public class HelpScreenManager : MonoBehaviour
     }
     public void SetAfterAdvert(bool Active, string Title = null, string Text = null, bool ShowUpgradesButton = false)
     {
+        // The game is paused while the notice shows, and its earlier pause state is given back when
+        // it is hidden; a notice shown over another replaces it.
+        if (AfterAdvertNotify.activeSelf != Active) PropertyManager.Instance.PauseGame(Active, true, !Active);
         AfterAdvertNotify.SetActive(Active);
         if (Active)
         {
             SoundManager.Instance.PopUpSFX1.Play();
-            // The game is paused while the notice shows and unpaused when it is hidden.
-            PropertyManager.Instance.PauseGame(true, true, false);
             AfterAdvertTween.ResetToBeginning();
             AfterAdvertTween.PlayForward();
             if (ShowUpgradesButton)
@@ -156,7 +157,6 @@ public class HelpScreenManager : MonoBehaviour
         }
         else
         {
-            PropertyManager.Instance.PauseGame(false, false, true);
             AfterAdvertUpgradesButton.SetActive(false);
         }
         AfterAdvertTitle.text = Title;

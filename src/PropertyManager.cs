@@ -101,7 +101,7 @@ public class PropertyManager : MonoBehaviour {
 		DateTime NowDateTime = DateTime.Now;
 		// Seconds since the last launch; for example, 90000 seconds since the last launch picks
 		// the "Welcome back" range up to one day and falls short of the two-day message.
-		int TimeStampDifference = GetNowTimestamp() - GetInputTimestamp(CheckLaunchDate);
+		int TimeStampDifference = GetNowTimestamp() - TimestampToConvert;
 
 		// If last app launch day is different to today, grant day one play reward
 		if (CheckLaunchDate.Day != NowDateTime.Day) {
@@ -846,6 +846,8 @@ public class PropertyManager : MonoBehaviour {
 
 
 		// Total time achievements
+		if (TotalPlayTime >= (10 * 60))
+			UnlockAchievement(2); // [Play] 10 minutes
 		if (TotalPlayTime >= (5 * 60 * 60))
 			UnlockAchievement(13); // [Play] 5 hours
 		if (TotalPlayTime >= (12 * 60 * 60))
@@ -909,6 +911,9 @@ public class PropertyManager : MonoBehaviour {
 	bool _IsPaused;
 
 	private bool StoredPauseState;
+	// Secondary screens open at once (a notice, the exit screen over it): the state from before the
+	// first is given back when the last closes.
+	private int OpenSecondaryScreens;
 
 	public bool IsPaused {
 		get {
@@ -928,14 +933,20 @@ public class PropertyManager : MonoBehaviour {
 	}
 
 	public void PauseGame(bool DoPause, bool IsSecondary = false, bool PauseAudio = true) {
-		if (IsSecondary && DoPause) {
+		if (IsSecondary && DoPause && OpenSecondaryScreens++ == 0) {
 			// The current pause state is stored before the early return, so it is recorded even
 			// when no change follows.
 			StoredPauseState = IsPaused;
 		}
+		// While another secondary screen stays open, closing one keeps the game paused.
+		if (IsSecondary && !DoPause && --OpenSecondaryScreens > 0) {
+			DoPause = true;
+		}
 
-		// Asking for the state already in effect changes nothing, and audio is not toggled.
+		// Asking for the state already in effect changes nothing, and audio is not toggled; time is
+		// set again, since the back key's window (Backscreen_Manager) sets it too.
 		if (IsPaused == DoPause) {
+			Time.timeScale = IsPaused ? 0 : 1;
 			return;
 		}
 		
@@ -947,14 +958,13 @@ public class PropertyManager : MonoBehaviour {
 				IsPaused = true;
 			}
 			else {
-				// Closing a secondary screen returns IsPaused to its earlier value, but timeScale
-				// below is still set to 1.
+				// Closing a secondary screen returns IsPaused, time and audio to their earlier state.
 				IsPaused = StoredPauseState;
 			}
 		}
-		Time.timeScale = DoPause ? 0 : 1;
+		Time.timeScale = IsPaused ? 0 : 1;
 		if (PauseAudio) {
-			SoundManager.Instance.ToggleMuteAudio(true, DoPause);
+			SoundManager.Instance.ToggleMuteAudio(true, IsPaused);
 		}
 	}
 	#endregion

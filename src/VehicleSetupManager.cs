@@ -88,6 +88,7 @@ public class VehicleSetupManager : MonoBehaviour {
 		Car.CarDamageScript.MaxHealth = 50f + Strength;
 		Car.CarDamageScript.DoRepair ();
 		RemainingFuel = 1f;
+		CreditsManager.Instance.ResetCreditsEarnedThisPlay ();
 
 		Car.transform.position = DriveStart.position;
 		Car.transform.rotation = DriveStart.rotation;

@@ -58,6 +58,7 @@ public class VehicleTableHandler : MonoBehaviour {
 		for (int i = 0; i < Stars.Count; i++) {
 			// Star i is lit when i is below the rating, so 2.5 lights stars 0, 1 and 2.
 			Stars [i].alpha = i < StarVal ? 1.0f : 0.2f;
+			Stars [i].enabled = true;
 		}
 	}
 

@@ -304,10 +304,13 @@ public static partial class MenuLevel {
 		Help.OutofFuelTween = Tween(Help.OutofFuelScreen, false, 1f);
 		Label("Out Of Fuel Message", Help.OutofFuelScreen, "You ran out of fuel! Refuelling..");
 
-		// The back key's exit screen: return (closing both the screen and the slow-down), quit, or rate
+		// The back key's exit screen: return (closing the slow-down, then the screen, which gives back the
+		// pause state from before it), quit, or rate
 		Property.PreCloseScreen = Obj("Pre-close Screen", Ui, false);
 		Label("Pre-close Title", Property.PreCloseScreen, "Do you really want to quit?");
-		Command("ClosePreclose", Property.PreCloseScreen, "Return to game").AddComponent<Backscreen_Handler>().button = Backscreen_Handler.buttons.no;
+		GameObject Return = Button("ClosePreclose", Property.PreCloseScreen, "Return to game");
+		Return.AddComponent<Backscreen_Handler>().button = Backscreen_Handler.buttons.no;
+		Return.AddComponent<ButtonHandler>().Command = "ClosePreclose";
 		Button("Quit", Property.PreCloseScreen, "Quit").AddComponent<Backscreen_Handler>().button = Backscreen_Handler.buttons.yes;
 		Button("Rate", Property.PreCloseScreen, "Rate this game").AddComponent<Backscreen_Handler>().button = Backscreen_Handler.buttons.rate;
 	}

@@ -131,7 +131,8 @@ public class DrivingTests : DriveTest {
 		Assert.False (Setup.IsDrivingVehicle);
 		Assert.Null (Label ("End Title"));
 
-		Play ("click GoMainMenu", "click GoDrive", "crash 100", "wait 1");
+		// Credits added on the menus are not earned in the drive
+		Play ("click GoCheats", "click Give 1000", "click GoRootMenu", "click GoMainMenu", "click GoDrive", "crash 100", "wait 1");
 		Assert.Equal ("0 CR", Label ("Credits Earned"));
 		Play ("click EndDriveVehiclePurchase");
 		Assert.Equal ("Vehicle Purchase", Label ("Screen Name"));
@@ -156,6 +157,10 @@ public class DrivingTests : DriveTest {
 
 		Play ("click ShowPauseScreen");
 		Assert.Equal (0, Time.timeScale);
+		// A notice over the pause screen gives the pause back when it closes
+		Play ("click ShowUnityAd_pause", "click HideAfterUnitAdMsg", "wait 1");
+		Assert.Equal ("Paused", Label ("Pause Title"));
+		Assert.True (Time.timeScale == 0 && AudioListener.pause);
 		Play ("click ClosePauseScreen");
 		Assert.Equal (1, Time.timeScale);
 		Assert.Null (Label ("Pause Title"));

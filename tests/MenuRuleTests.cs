@@ -107,6 +107,13 @@ public class MenuRuleTests : MenuTest {
 			SaveBeforeStart (() => PlayerPrefs.SetInt ("LastLaunchTimestamp", Now () - 60));
 			Start ();
 			Assert.Equal ("0 CR", Label ("Credits"));
+
+			// The message goes by the seconds since the last launch, whatever the zone
+			Environment.SetEnvironmentVariable ("TZ", "Asia/Tokyo");
+			TimeZoneInfo.ClearCachedData ();
+			SaveBeforeStart (() => PlayerPrefs.SetInt ("LastLaunchTimestamp", Now () - 25 * 3600));
+			Start ();
+			Assert.StartsWith ("[62B34E]You missed your play of the day bonus yesterday!", Label ("After Advert Text"));
 		} finally {
 			Environment.SetEnvironmentVariable ("TZ", null);
 			TimeZoneInfo.ClearCachedData ();
@@ -128,6 +135,14 @@ public class MenuRuleTests : MenuTest {
 		Property.PauseGame (true, true);
 		Property.PauseGame (false, true);
 		Assert.True (Property.IsPaused);
+
+		// A notice shown over another replaces it: one close ends the pause
+		Property.PauseGame (false);
+		HelpScreenManager.Instance.SetAfterAdvert (true, "One", string.Empty);
+		HelpScreenManager.Instance.SetAfterAdvert (true, "Two", string.Empty);
+		Play ("click HideAfterUnitAdMsg");
+		Assert.False (Property.IsPaused);
+		Assert.Equal (1f, Time.timeScale);
 	}
 
 	[Fact]
@@ -145,6 +160,17 @@ public class MenuRuleTests : MenuTest {
 
 		Play ("click ReturnUpgrades", "wait 1", "click Upgrade Icon 00", "wait 1", "click Upgrade Icon 00", "click EquipItem");
 		Assert.Equal (new[] { true, false, true }, new[] { Uid (1, 0), Uid (1, 1), Uid (2, 0) }.Select (U => Items.CheckPlayerHasEquiped (0, U)));
+	}
+
+	[Fact]
+	public void TenMinutesOfPlayUnlockAchievement2Once() {
+		Start ();
+		PropertyManager.Instance.TotalPlayTime = 599.5f;
+		Play ("wait 1");
+		Assert.Equal ("\"10 Minutes!\" achievement unlocked!\n\n1,000 CR rewarded!", Label ("After Advert Text"));
+		Play ("click HideAfterUnitAdMsg", "wait 1");
+		Assert.Null (Label ("After Advert Title"));
+		Assert.Equal (1000, CreditsManager.Instance.GetCreditBalance ());
 	}
 
 	[Fact]

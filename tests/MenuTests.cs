@@ -87,6 +87,9 @@ public class MenuTests : MenuTest {
 		Assert.Equal ("Purchased!", Label ("Small Pop Title"));
 		Assert.Equal ("Vehicle Upgrading", Label ("Screen Name"));
 		Assert.Equal ("Chavy Campero", Label ("Current Vehicle"));
+		// The table's reused icon shows the stars of the car now owned
+		Play ("click GoMainMenu", "click GoVehiclePurchase", "wait 1");
+		Assert.True (GameObject.Find ("Vehicle Icon 0").GetComponent<VehicleTableHandler> ().Stars [0].enabled);
 
 		Restart ();
 		Assert.Equal ("Chavy Campero", Label ("Current Vehicle"));
@@ -268,6 +271,11 @@ public class MenuTests : MenuTest {
 			Assert.Null (Label ("Pre-close Title"));
 			Assert.Equal (1f, Time.timeScale);
 		}
+		// Over a notice, returning keeps the notice's pause, which ends as the notice closes
+		Play ("click GoMainMenu", "click GoDrive", "key Escape 0", "click ClosePreclose");
+		Assert.Equal (0f, Time.timeScale);
+		Play ("click HideAfterUnitAdMsg");
+		Assert.Equal (1f, Time.timeScale);
 		Play ("key Escape 0");
 		Assert.Contains ("OpenURL: https://play.google.com/store/apps/details?id=com.example.policepatrol\n", Play ("click Rate"));
 		Play ("click Quit");
