@@ -113,7 +113,7 @@ public class TrafficManager : MonoBehaviour {
 	
 	void DespawnAttempt () {
 		for (int i = 0; i < TrafficData.Count; i++) {
-			if (TrafficData[i].IsActive && Vector3.Distance(VehicleSetupManager.Instance.GetVehiclePosition(), TrafficData[i].GetPosition()) >= DespawnDistance) {
+			if (TrafficData[i].IsActive && (!TrafficData[i].TrafficVehicle.activeSelf || Vector3.Distance(VehicleSetupManager.Instance.GetVehiclePosition(), TrafficData[i].GetPosition()) >= DespawnDistance)) {
 				TrafficData[i].SetVehicleActive(false);
 				CurActiveTraffic--;
 			}

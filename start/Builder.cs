@@ -35,6 +35,13 @@ static class Builder {
 		return S;
 	}
 
+	// A car's collider: its body, 2 m wide, 1.5 m high and 4.5 m long, around its position
+	public static void CarBody(GameObject Car) {
+		BoxCollider Body = Car.AddComponent<BoxCollider>();
+		Body.center = new Vector3(0, 0.5f, 0);
+		Body.size = new Vector3(2, 1.5f, 4.5f);
+	}
+
 	// A clickable object with a caption; NGUI sends its events to every component of the object.
 	public static GameObject Button(string Name, GameObject Parent, string Caption, bool Active = true) {
 		GameObject Go = Obj(Name, Parent, Active);

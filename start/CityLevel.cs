@@ -17,6 +17,10 @@ public static class CityLevel {
 				Waypoint(Traffic.gameObject, 0, x, z, (x + z) % 300 == 0 ? 0 : 90);
 			}
 		}
+		// The road surface just under the streets, around the grid: the AI's ray down finds it
+		GameObject Road = At(Obj("Road"), 0, -0.6f, 0);
+		Road.tag = "Road";
+		Road.AddComponent<BoxCollider>().size = new Vector3(800, 1, 800);
 		int[,] Spots = { { 10, 40 }, { -15, 70 }, { 0, 120 }, { 40, 150 }, { -60, 30 }, { 80, -20 }, { -90, -60 }, { 20, -90 } };
 		for (int i = 0; i < Spots.GetLength(0); i++) {
 			Waypoint(Traffic.gameObject, 1, Spots[i, 0], Spots[i, 1], 0);
@@ -40,7 +44,7 @@ public static class CityLevel {
 		Zone.AddComponent<MissionZoneHandler>().ZoneID = 0;
 		Missions.MissionZones = new List<MissionZone> {
 			new MissionZone { ZoneType = 2, Title = "Pursuit: Stolen Car", WaypointGroup = 0, Reward = 1500,
-				HelpText = "A stolen car is fleeing! Stay close behind it until it pulls over, or ram it until it is wrecked. Let it get 500 m away and it escapes.",
+				HelpText = "A stolen car is fleeing! Stay close behind it and it pulls over for a fine; ram it until it is wrecked, or box it in, to end the chase. Let it get 500 m away and it escapes.",
 				SuspectStart = At(Obj("Suspect Start"), 0, 0, 100).transform },
 		};
 		Missions.AIVehicle = AICar("Suspect", null, 15);
@@ -71,7 +75,7 @@ public static class CityLevel {
 	static GameObject AICar(string Name, GameObject Parent, float MaxSpeed) {
 		GameObject Go = Obj(Name, Parent);
 		Go.AddComponent<Rigidbody>();
-		Go.AddComponent<BoxCollider>();
+		CarBody(Go);
 		NavMeshAgent Agent = Go.AddComponent<NavMeshAgent>();
 		Agent.speed = 2;
 		Agent.updatePosition = false;

@@ -15,6 +15,8 @@ public static partial class MenuLevel {
 		BuildRightDock(Ui);
 		BuildScreens(Ui);
 		BuildOverlays(Ui);
+		// NGUI's UI root sits apart from the world, so its colliders don't stand in the city's way
+		Ui.transform.position = new Vector3(0, 10000, 0);
 	}
 
 	// A dock starts hidden; its tween plays as it first shows and reverses as the dock manager hides it.

@@ -146,7 +146,7 @@ public static partial class MenuLevel {
 		Go.tag = "Player";
 		Go.layer = LayerMask.NameToLayer("Player");
 		Go.AddComponent<Rigidbody>();
-		Go.AddComponent<BoxCollider>();
+		CarBody(Go);
 		CarHandler Car = Go.AddComponent<CarHandler>();
 		Car.CarControlScript = Go.AddComponent<CarControl>();
 		Car.CarDamageScript = Go.AddComponent<CarDamage>();

@@ -7,7 +7,7 @@ using UnityEngine;
 
 /// <summary>
 /// The host: builds the levels, loads the menu and plays a player's typed commands, one a line, on
-/// the engine stand-in. There is no physics world, so the host also gives the physics engine's
+/// the engine stand-in. There is no physics simulation, so the host also gives the physics engine's
 /// events (touch, crash, lift, flip) to the current car.
 /// </summary>
 public static class Host {
@@ -140,15 +140,17 @@ public static class Host {
 			Application.Quit ();
 			return;
 		case "touch":
-			// The car enters NAME's trigger
+			// The car drives into NAME's trigger: it is put there, then enters it
 			CarHandler Car = CurrentCar ();
 			GameObject Trigger = Car == null ? null : Find (Rest);
 			if (Trigger != null) {
+				Car.transform.position = Trigger.transform.position;
 				Trigger.SendMessage ("OnTriggerEnter", Car.GetComponent<Collider> (), SendMessageOptions.DontRequireReceiver);
 			}
 			break;
 		case "crash":
-			// SPEED [NAME]: a collision at that speed, with NAME's object when one is named
+			// SPEED [NAME]: a collision at that speed, with NAME's object when one is named (the car is put
+			// just behind it first)
 			Car = CurrentCar ();
 			if (Car == null || Words.Length < 1) {
 				if (Car != null) Console.WriteLine ("Usage: crash SPEED [NAME]");
@@ -160,6 +162,7 @@ public static class Host {
 				if (Other == null) {
 					return;
 				}
+				Car.transform.position = Other.transform.position - Other.transform.forward * 5;
 			}
 			Vector3 Impact = Car.transform.forward * Number (Words [0]);
 			Car.SendMessage ("OnCollisionEnter", new Collision { relativeVelocity = Impact, gameObject = Other, collider = Other == null ? null : Other.GetComponent<Collider> () }, SendMessageOptions.DontRequireReceiver);
@@ -235,7 +238,7 @@ public static class Host {
 
 	// Each active, enabled label with text: its object's name and the text a player reads (NGUI's
 	// colour codes taken out, lines joined with " / "). A clickable object without a caption (a table
-	// icon) shows its picture instead: [sprite name].
+	// icon) shows its picture instead: [sprite name]; a light or the siren sound that is on: "on".
 	static void PrintScreen() {
 		foreach (GameObject Go in Engine.Objects) {
 			if (!Go.activeInHierarchy) {
@@ -254,6 +257,13 @@ public static class Host {
 					if (Part.Trim () != string.Empty) Lines.Add (Part.Trim ());
 				}
 				Console.WriteLine (Go.name + ": " + string.Join (" / ", Lines));
+			}
+			// Lights and the siren sound are seen and heard, not read: each one that is on
+			foreach (LensFlare Light in Go.GetComponents<LensFlare> ()) {
+				if (Light.enabled && Light.brightness > 0) Console.WriteLine (Go.name + ": light on");
+			}
+			if (policeSirens.Instance != null && Go == policeSirens.Instance.sirenAudio.gameObject && policeSirens.Instance.sirenAudio.enabled) {
+				Console.WriteLine (Go.name + ": siren sound on");
 			}
 		}
 	}

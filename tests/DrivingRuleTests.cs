@@ -72,6 +72,26 @@ public class DrivingRuleTests : DriveTest {
 	}
 
 	[Fact]
+	public void EachDriveStartsWithTheWholeTrafficPoolFree() {
+		Drive ();
+		Play ("wait 8");
+		Assert.NotEmpty (Active ("Traffic Car(Clone)"));
+		Play ("click ShowPauseScreen", "click GoMainMenu", "click GoDrive", "wait 8");
+		Assert.Equal (Active ("Traffic Car(Clone)").Count, TrafficManager.Instance.CurActiveTraffic);
+	}
+
+	[Fact]
+	public void TheCarIsPutWhereItTouchesOrCrashesIntoWhatItNames() {
+		Drive ();
+		Car.position = new Vector3 (0, 0, -1000);
+		Play ("touch Mission Zone");
+		Assert.Equal ("40m", Label ("Suspect Distance"));
+		Car.position = new Vector3 (0, 0, -1000);
+		Play ("crash 30 Suspect");
+		Assert.InRange (Vector3.Distance (Car.position, MissionManager.Instance.AIVehicle.transform.position), 4, 7);
+	}
+
+	[Fact]
 	public void TheZoneStartsAMissionOnlyWhileDrivingAndLeavingTheDriveFailsIt() {
 		Drive ();
 		Play ("touch Mission Zone", "touch Mission Zone");

@@ -213,10 +213,22 @@ public class DrivingTests : DriveTest {
 	}
 
 	[Fact]
+	public void TrafficAndTheSuspectTurnAlongTheirWaypointsOnTheRoad() {
+		Drive ();
+		Play ("touch Mission Zone", "wait 40");
+		// Traffic appears facing along the grid's streets; heading for its next waypoint, it turns off them
+		Assert.Contains (Active ("Traffic Car(Clone)"), t => t.transform.eulerAngles.y % 90 > 10 && t.transform.eulerAngles.y % 90 < 80);
+		// The suspect keeps to the road among its waypoints, so it never gets 500 m from the parked car
+		Vector3 Suspect = MissionManager.Instance.AIVehicle.transform.position;
+		Assert.True (MissionManager.Instance.PlayerInMission);
+		Assert.True (Mathf.Abs (Suspect.x) < 400 && Mathf.Abs (Suspect.z) < 400, Suspect.ToString ());
+	}
+
+	[Fact]
 	public void ThePursuitStartsInTheZoneAndTheSuspectPullsOverWhenFollowed() {
 		Drive ();
 		Play ("touch Mission Zone");
-		Assert.Equal ("100m", Label ("Suspect Distance"));
+		Assert.Equal ("40m", Label ("Suspect Distance"));
 		// After the purchase notices
 		Play ("wait 4");
 		Assert.Equal ("Mission started!", Label ("Small Pop Message"));

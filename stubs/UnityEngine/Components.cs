@@ -1,4 +1,7 @@
-// Stand-in for the Unity engine's built-in components: plain values, no physics world, nothing rendered or heard.
+// Stand-in for the Unity engine's built-in components: plain values and rays against box colliders (no physics
+// simulation), nothing rendered or heard.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -14,7 +17,11 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
     }
 
-    public class BoxCollider : Collider { }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+    }
 
     // isGrounded is set by the physics engine; here by the host or a test.
     public class WheelCollider : Collider
@@ -65,11 +72,50 @@ namespace UnityEngine
 
     public static class Physics
     {
-        // There is no physics world, so a ray never hits anything.
+        // The active box colliders' bounds, taken once a frame, as the engine syncs its physics world
+        static BoxCollider[] boxes;
+        static long boundsFrame;
+        static readonly List<KeyValuePair<BoxCollider, Bounds>> bounds = new List<KeyValuePair<BoxCollider, Bounds>>();
+
+        struct Bounds { public Vector3 min, max; }
+
+        // The ray against the active box colliders, each an axis-aligned box (center and size) at its object's
+        // position: the nearest hit within maxDistance. A collider that holds the origin is not hit.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity)
         {
+            if (boxes != Engine.Boxes() || boundsFrame != Engine.frame)
+            {
+                boxes = Engine.Boxes();
+                boundsFrame = Engine.frame;
+                bounds.Clear();
+                foreach (var box in boxes)
+                {
+                    if (box.destroyed || !box.gameObject.activeInHierarchy) continue;
+                    Vector3 min = box.transform.position + box.center - box.size / 2;
+                    bounds.Add(new KeyValuePair<BoxCollider, Bounds>(box, new Bounds { min = min, max = min + box.size }));
+                }
+            }
             hitInfo = default(RaycastHit);
-            return false;
+            direction = direction.normalized;
+            foreach (var b in bounds)
+            {
+                float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+                Slab(origin.x, direction.x, b.Value.min.x, b.Value.max.x, ref enter, ref exit);
+                Slab(origin.y, direction.y, b.Value.min.y, b.Value.max.y, ref enter, ref exit);
+                Slab(origin.z, direction.z, b.Value.min.z, b.Value.max.z, ref enter, ref exit);
+                if (enter > 0 && enter <= exit && enter <= maxDistance && (hitInfo.collider == null || enter < hitInfo.distance))
+                    hitInfo = new RaycastHit { collider = b.Key, distance = enter };
+            }
+            return hitInfo.collider != null;
+        }
+
+        // Narrows [enter, exit], the stretch of the ray inside the box, by one axis
+        static void Slab(float o, float d, float lo, float hi, ref float enter, ref float exit)
+        {
+            if (d == 0) { if (o < lo || o > hi) exit = float.NegativeInfinity; return; }
+            float a = (lo - o) / d, b = (hi - o) / d;
+            enter = System.Math.Max(enter, System.Math.Min(a, b));
+            exit = System.Math.Min(exit, System.Math.Max(a, b));
         }
     }
 

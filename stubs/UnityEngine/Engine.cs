@@ -14,6 +14,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();   // creation order
         static Behaviour[] updateOrder;                                       // cache, by script order
+        static BoxCollider[] boxes;                                           // cache, for rays
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
@@ -36,7 +37,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var o in objects) { o.destroyed = true; foreach (var c in o.components) c.destroyed = true; }
-            objects.Clear(); components.Clear(); updateOrder = null; destroyQueue.Clear(); coroutines.Clear(); loads.Clear();
+            objects.Clear(); components.Clear(); updateOrder = null; boxes = null; destroyQueue.Clear(); coroutines.Clear(); loads.Clear();
             levels.Clear(); layers.Clear(); scriptOrder.Clear();
             building = 0; inFrame = quitDone = QuitRequested = false;
             frame = 0; time = realtime = 0; loadedLevel = 0; Time.timeScale = 1;
@@ -117,6 +118,11 @@ namespace UnityEngine
         internal static int LayerOf(string name) { return layers.TryGetValue(name, out var i) ? i : -1; }
         static int OrderOf(Type t) { return scriptOrder.TryGetValue(t, out var o) ? o : 0; }
 
+        internal static BoxCollider[] Boxes()
+        {
+            return boxes ?? (boxes = components.OfType<BoxCollider>().Where(b => !b.destroyed).ToArray());
+        }
+
         static Behaviour[] UpdateOrder()
         {
             return updateOrder ?? (updateOrder = components.OfType<Behaviour>().Where(b => !b.destroyed).OrderBy(b => OrderOf(b.GetType())).ToArray());
@@ -130,7 +136,7 @@ namespace UnityEngine
             c.owner = go;
             go.components.Add(c);
             components.Add(c);
-            updateOrder = null;
+            updateOrder = null; boxes = null;
             if (wake) Sync(c);
             return c;
         }
@@ -178,7 +184,7 @@ namespace UnityEngine
             o.destroyed = true;
             if (go is null) doomed[0].owner.components.Remove(doomed[0]);
             else if (!(go.transform.parentT is null)) go.transform.parentT.children.Remove(go.transform);
-            updateOrder = null;
+            updateOrder = null; boxes = null;
         }
 
         static void Collect(GameObject go, List<Component> into)
