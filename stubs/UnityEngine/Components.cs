@@ -75,9 +75,7 @@ namespace UnityEngine
         // The active box colliders' bounds, taken once a frame, as the engine syncs its physics world
         static BoxCollider[] boxes;
         static long boundsFrame;
-        static readonly List<KeyValuePair<BoxCollider, Bounds>> bounds = new List<KeyValuePair<BoxCollider, Bounds>>();
-
-        struct Bounds { public Vector3 min, max; }
+        static readonly List<(BoxCollider box, Vector3 min, Vector3 max)> bounds = new List<(BoxCollider, Vector3, Vector3)>();
 
         // The ray against the active box colliders, each an axis-aligned box (center and size) at its object's
         // position: the nearest hit within maxDistance. A collider that holds the origin is not hit.
@@ -92,7 +90,7 @@ namespace UnityEngine
                 {
                     if (box.destroyed || !box.gameObject.activeInHierarchy) continue;
                     Vector3 min = box.transform.position + box.center - box.size / 2;
-                    bounds.Add(new KeyValuePair<BoxCollider, Bounds>(box, new Bounds { min = min, max = min + box.size }));
+                    bounds.Add((box, min, min + box.size));
                 }
             }
             hitInfo = default(RaycastHit);
@@ -100,11 +98,11 @@ namespace UnityEngine
             foreach (var b in bounds)
             {
                 float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-                Slab(origin.x, direction.x, b.Value.min.x, b.Value.max.x, ref enter, ref exit);
-                Slab(origin.y, direction.y, b.Value.min.y, b.Value.max.y, ref enter, ref exit);
-                Slab(origin.z, direction.z, b.Value.min.z, b.Value.max.z, ref enter, ref exit);
+                Slab(origin.x, direction.x, b.min.x, b.max.x, ref enter, ref exit);
+                Slab(origin.y, direction.y, b.min.y, b.max.y, ref enter, ref exit);
+                Slab(origin.z, direction.z, b.min.z, b.max.z, ref enter, ref exit);
                 if (enter > 0 && enter <= exit && enter <= maxDistance && (hitInfo.collider == null || enter < hitInfo.distance))
-                    hitInfo = new RaycastHit { collider = b.Key, distance = enter };
+                    hitInfo = new RaycastHit { collider = b.box, distance = enter };
             }
             return hitInfo.collider != null;
         }
