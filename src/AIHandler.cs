@@ -116,6 +116,8 @@ public class AIHandler : MonoBehaviour
         HasBeenScared = false;
         ScareMeter = 0;
         LastScare = 60;
+        IsVehicleDestroyed = false;
+        HasCompletedPathing = false;
 
         rigidbody.velocity = Vector3.zero;
         rigidbody.angularVelocity = Vector3.zero;
@@ -237,7 +239,7 @@ public class AIHandler : MonoBehaviour
                     // the AI is stopped for good.
                     if (HealthVal <= 0.3f)
                     {
-                        if (HealthVal < 0.3f && !SmokeActive)
+                        if (HealthVal < 0.3f && !SmokeActive && !FireActive)
                         {
                             SmokeActive = true;
                             SmokeParticles.SetActive(true);
@@ -262,11 +264,13 @@ public class AIHandler : MonoBehaviour
                     {
                         if (FireActive)
                         {
+                            FireActive = false;
                             FireParticles.SetActive(false);
                         }
 
                         if (SmokeActive)
                         {
+                            SmokeActive = false;
                             SmokeParticles.SetActive(false);
                         }
                     }
@@ -598,7 +602,8 @@ public class AIHandler : MonoBehaviour
             PropertyManager.Instance.IncTotalScareHints();
 
             LastScare = 0;
-            StartCoroutine(ScareHintMessage());
+            // Run by the stunt manager, so the hint still ends if this vehicle is switched off first
+            StuntManager.Instance.StartCoroutine(ScareHintMessage());
         }
     }
 

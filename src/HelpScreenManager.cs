@@ -133,7 +133,7 @@ public class HelpScreenManager : MonoBehaviour
         EndScreenCreditTotal.text = CreditsManager.Instance.GetCreditsEarnedThisPlay().ToString() + " CR";
         CreditsManager.Instance.ResetCreditsEarnedThisPlay();
         EndScreen.SetActive(Active);
-        if (EndScreen)
+        if (Active)
         {
             EndScreenTween.ResetToBeginning();
             EndScreenTween.PlayForward();

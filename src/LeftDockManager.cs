@@ -176,14 +176,17 @@ public static LeftDockManager Instance = null;
 			BarFill_VS[i].rightAnchor.absolute = Mathf.RoundToInt((100f - StatValue) / 100f * -CachedBarSprites[i].width);
 			BarLabel_VS[i].text = OldItemValue.ToString() + "% + " + (StatValue - OldItemValue).ToString() + "%";
 			
-			// Only a positive equipped bonus gets the green band; the band is not hidden here, so
-			// one left from an earlier call stays at its prior alpha.
+			// Only a positive equipped bonus gets the green band; otherwise it is hidden.
 			if ((StatValue - OldItemValue) > 0f)
 			{
 				BarNew_VS[i].color = new Color(0f,1f,0.11f);
 				BarNew_VS[i].leftAnchor.absolute = Mathf.RoundToInt((100f - OldItemValue) / 100f * -CachedBarSprites[i].width);
 				BarNew_VS[i].rightAnchor.absolute = Mathf.RoundToInt((100f - StatValue) / 100f * -CachedBarSprites[i].width);
 				BarNew_VS[i].alpha = 0.3f;
+			}
+			else
+			{
+				BarNew_VS[i].alpha = 0f;
 			}
 		}
 		
@@ -201,6 +204,10 @@ public static LeftDockManager Instance = null;
 				BarNew_UP[i].leftAnchor.absolute = Mathf.RoundToInt((100f - OldItemValue) / 100f * -CachedBarSprites[i].width);
 				BarNew_UP[i].rightAnchor.absolute = Mathf.RoundToInt((100f - StatValue) / 100f * -CachedBarSprites[i].width);
 				BarNew_UP[i].alpha = 0.3f;
+			}
+			else
+			{
+				BarNew_UP[i].alpha = 0f;
 			}
 		}
 	}

@@ -9,8 +9,8 @@ public class LookAtCameraWaypoint : MonoBehaviour {
 		
 		ArrowWaypointMapping ClassScript = ArrowWaypointMapping.Instance;
 		
-        // Both distance lists must be non-empty; return mode additionally reads three waypoint
-        // entries, so fewer than three would go out of range.
+        // Both distance lists must be non-empty; return mode compares up to three waypoint
+        // entries, as many as the list holds.
         if (ClassScript.WaypointInfo.Count <= 0 || ClassScript.CollectableInfo.Count <= 0)
 		{
 			return;
@@ -20,7 +20,7 @@ public class LookAtCameraWaypoint : MonoBehaviour {
 		{
 			// In return mode the arrow picks among the three nearest waypoints, comparing their camp
 			// distances, and points at the first one nearer camp than the next.
-			if (CampDistance(ClassScript.WaypointInfo.Values[0]) < CampDistance(ClassScript.WaypointInfo.Values[1]))
+			if (ClassScript.WaypointInfo.Count < 2 || CampDistance(ClassScript.WaypointInfo.Values[0]) < CampDistance(ClassScript.WaypointInfo.Values[1]))
 			{
 				
 				Transform QWE = ClassScript.ArrowWaypoint[ClassScript.WaypointInfo.Values[0]];
@@ -29,7 +29,7 @@ public class LookAtCameraWaypoint : MonoBehaviour {
 				// Slerp by deltaTime*5 eases the arrow toward the target rather than snapping.
 				this.transform.rotation = Quaternion.Slerp(this.transform.rotation, rotation, Time.deltaTime * ArrowSpeedSmooth);
 			}
-			else if (CampDistance(ClassScript.WaypointInfo.Values[1]) < CampDistance(ClassScript.WaypointInfo.Values[2]))
+			else if (ClassScript.WaypointInfo.Count < 3 || CampDistance(ClassScript.WaypointInfo.Values[1]) < CampDistance(ClassScript.WaypointInfo.Values[2]))
 			{
 				
 				Transform QWE = ClassScript.ArrowWaypoint[ClassScript.WaypointInfo.Values[1]];

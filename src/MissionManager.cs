@@ -47,9 +47,6 @@ public class MissionManager : MonoBehaviour {
 			AIVehicle.transform.rotation = Zone.SuspectStart.rotation;
 			SuspectAI.GroupID = Zone.WaypointGroup;
 			SuspectAI.LastWaypointIID = 0;
-			// AIHandler keeps these across runs, so the last chase's ending is cleared here.
-			SuspectAI.IsVehicleDestroyed = false;
-			SuspectAI.HasCompletedPathing = false;
 			// The damage bar reads AIVehicle when it is enabled, so the suspect wakes first.
 			AIVehicle.SetActive(true);
 			AIBars.SetActive(true);

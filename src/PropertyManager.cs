@@ -377,7 +377,7 @@ public class PropertyManager : MonoBehaviour {
 			break;
 		case 23:
 			ReturnString = "Drift King";
-			ReturnInt = 0;
+			ReturnInt = 150000;
 			break;
 		case 24:
 			ReturnString = "Wooly Jumper";
@@ -1032,9 +1032,7 @@ public class PropertyManager : MonoBehaviour {
 	/// <returns>NOW UTC Timestamp</returns>
 	public int GetNowTimestamp() {
 		DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		// Rounded through float, which at current epoch values keeps only about 7 significant
-		// digits, so the result can be off by tens of seconds.
-		return Mathf.RoundToInt((float)(DateTime.UtcNow - Epoch).TotalSeconds);
+		return (int)Math.Round((DateTime.UtcNow - Epoch).TotalSeconds);
 	}
 
 	/// <summary>
@@ -1044,7 +1042,7 @@ public class PropertyManager : MonoBehaviour {
 	/// <param name="TimeInput">DateTime input.</param>
 	public int GetInputTimestamp(DateTime TimeInput) {
 		DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		return Mathf.RoundToInt((float)(TimeInput - Epoch).TotalSeconds);
+		return (int)Math.Round((TimeInput - Epoch).TotalSeconds);
 	}
 
 	int LoadLastAppLaunchDate() {

@@ -127,6 +127,7 @@ public class StuntManager : MonoBehaviour {
 		
 		CurActiveStunt = string.Empty;
 		LastStuntTimer = 0;
+		CurStuntTimer = 0;
 		TotalStuntChain = 0;
 		CurComboReward = 0;
 	}

@@ -88,9 +88,8 @@ public class TrafficManager : MonoBehaviour {
 		
 		int ActiveColID = 0;
 		for (int i = 0; i < TrafficSpawnPoints.Count; i++) {
-			// Only group 1 waypoints get collectables; the <= test allows MaxActiveCollectables +
-			// 1 of them.
-			if (TrafficSpawnPoints[i].GroupID == 1 && ActiveColID <= MaxActiveCollectables) {
+			// Only group 1 waypoints get collectables, at most MaxActiveCollectables of them.
+			if (TrafficSpawnPoints[i].GroupID == 1 && ActiveColID < MaxActiveCollectables) {
 				// Reuses pooled collectables first and instantiates only when the pool is
 				// exhausted.
 				if (ActiveCollectables.Count >= (ActiveColID + 1)) {

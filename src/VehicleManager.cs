@@ -261,10 +261,10 @@ public class VehicleManager : MonoBehaviour {
 				// Regen vehicle icons
 				VehicleTableManager.Instance.GenerateIcons ();
 
-				// The dock is refreshed before CurrentVehicle changes, so its label and stars
-				// still reflect the previous vehicle.
-				TopDockManager.Instance.UpdateDockData ();
+				// CurrentVehicle changes before the dock is refreshed, so its label and stars
+				// show the equipped vehicle.
 				CurrentVehicle = VehicleID;
+				TopDockManager.Instance.UpdateDockData ();
 
 				// Save vehicle data
 				PlayerPrefs.SetInt ("CurrentVehicle", VehicleID);

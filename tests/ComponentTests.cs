@@ -89,6 +89,12 @@ public class ComponentTests : GameTest {
 		Engine.Run (2);
 		Assert.Equal (new[] { 4, 1, 0, 2 }, Map.WaypointInfo.Values);
 		Facing (new Vector3 (1, 0, 1).normalized, Arrow.transform);
+
+		// Fewer than three listed: the arrow takes the only one
+		Map.ArrowWaypoint.RemoveRange (1, 4);
+		Engine.Run (2);
+		Assert.Equal (new[] { 0 }, Map.WaypointInfo.Values);
+		Facing (new Vector3 (120, 0, 220).normalized, Arrow.transform);
 	}
 
 	[Fact]

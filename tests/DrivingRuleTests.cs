@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -89,6 +90,27 @@ public class DrivingRuleTests : DriveTest {
 		Car.position = new Vector3 (0, 0, -1000);
 		Play ("crash 30 Suspect");
 		Assert.InRange (Vector3.Distance (Car.position, MissionManager.Instance.AIVehicle.transform.position), 4, 7);
+	}
+
+	[Fact]
+	public void TheScareHintCancelsAJumpAndEndsWithTheMissionCutShort() {
+		Drive ();
+		Play ("touch Mission Zone", "wait 4");
+		CarHandler Handler = Setup.CurrentCarHandler;
+		List<WheelCollider> Wheels = Handler.LeftWheels.Concat (Handler.RightWheels).ToList ();
+		Wheels.ForEach (w => w.isGrounded = false);
+		Play ("wait 1");
+		Transform Suspect = MissionManager.Instance.AIVehicle.transform;
+		Car.position = Suspect.position - Suspect.forward * 10;
+		Play ("wait 0.1");
+		Wheels.ForEach (w => w.isGrounded = true);
+		Assert.Equal ("Stay behind the vehicle\nuntil they pull over!", Label ("Last Stunt"));
+
+		// The suspect is switched off within the hint's 3 s; the next jump counts from its own start
+		Play ("click ShowPauseScreen", "click EndCurMission", "click HideAfterUnitAdMsg", "click ClosePauseScreen", "wait 3");
+		Assert.Null (Label ("Last Stunt"));
+		Play ("lift 0.5");
+		Assert.Matches (@"^\w+ Jump! \(0\.5\ds\)$", Label ("Last Stunt"));
 	}
 
 	[Fact]

@@ -73,9 +73,9 @@ public class MenuRuleTests : MenuTest {
 			Assert.Equal (2500, CreditsManager.Instance.GetCreditBalance ());
 			Play ("click ShowUnityAd_menu");
 			Assert.Equal ("Maximum rewards today!", Label ("After Advert Title"));
-			Assert.Contains ("Check back in [FF0000]12 hours 0 minutes[-]", Label ("After Advert Text"));
+			Assert.Matches (@"Check back in \[FF0000\](12 hours 0|11 hours 59) minutes\[-\]", Label ("After Advert Text"));
 
-			PlayerPrefs.SetInt ("LastAdTimestamp", PropertyManager.Instance.GetNowTimestamp () - 9000);
+			PlayerPrefs.SetInt ("LastAdTimestamp", PropertyManager.Instance.GetNowTimestamp () - 8970);
 			Play ("click ShowUnityAd_menu");
 			Assert.Contains ("Check back in [FF0000]9 hours 30 minutes[-]", Label ("After Advert Text"));
 			Assert.Equal (2500, CreditsManager.Instance.GetCreditBalance ());

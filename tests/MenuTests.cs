@@ -194,6 +194,7 @@ public class MenuTests : MenuTest {
 		Play ("click GoStats");
 		Assert.Equal ("The Collector (50,000 CR)", Label ("Achievement 19 Title"));
 		Assert.Equal ("Purchase all vehicles to earn this achievement!", Label ("Achievement 19 Text"));
+		Assert.Equal ("Drift King (150,000 CR)", Label ("Achievement 23 Title"));
 		Play ("click GoRootMenu", "click GoCheats", "click Give 100000", "click GoRootMenu");
 		BuyFreeCar ();
 		foreach (string Car in new[] { "Vehicle Icon 1", "Vehicle Icon 2" }) {
@@ -202,6 +203,9 @@ public class MenuTests : MenuTest {
 		Assert.Equal ("Achievement Unlocked!", Label ("After Advert Title"));
 		Assert.Equal ("\"The Collector\" achievement unlocked!\n\n50,000 CR rewarded!", Label ("After Advert Text"));
 		Assert.Equal ("75,000 CR", Label ("Credits"));
+		// The top dock shows the car being equipped
+		VehicleManager.Instance.EquipVehicle (0);
+		Assert.Equal ("Chavy Campero", Label ("Current Vehicle"));
 
 		PropertyManager.Instance.UnlockAchievement (19);
 		Assert.Equal (75000, CreditsManager.Instance.GetCreditBalance ());
