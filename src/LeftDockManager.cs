@@ -78,15 +78,15 @@ public static LeftDockManager Instance = null;
 		int vehicle = VehicleManager.Instance.CurrentVehicle;
 		if (vehicle >= 0)
 		{
-			CachedVehicleStats[0] = (float)VehicleTableManager.Instance.GetVehicleAcceleration(vehicle);
-			CachedVehicleStats[1] = (float)VehicleTableManager.Instance.GetVehicleMaxSpeed(vehicle);
-			CachedVehicleStats[2] = (float)VehicleTableManager.Instance.GetVehicleHandling(vehicle);
-			CachedVehicleStats[3] = (float)VehicleTableManager.Instance.GetVehicleStrength(vehicle);
+			CachedVehicleStats[0] = VehicleTableManager.Instance.GetVehicleAcceleration(vehicle);
+			CachedVehicleStats[1] = VehicleTableManager.Instance.GetVehicleMaxSpeed(vehicle);
+			CachedVehicleStats[2] = VehicleTableManager.Instance.GetVehicleHandling(vehicle);
+			CachedVehicleStats[3] = VehicleTableManager.Instance.GetVehicleStrength(vehicle);
 			
-			CachedItemStats[0] = (float)ItemManager.Instance.GetEquipedAcceleration(vehicle, -1);
-			CachedItemStats[1] = (float)ItemManager.Instance.GetEquipedMaxSpeed(vehicle, -1);
-			CachedItemStats[2] = (float)ItemManager.Instance.GetEquipedHandling(vehicle, -1);
-			CachedItemStats[3] = (float)ItemManager.Instance.GetEquipedStrength(vehicle, -1);
+			CachedItemStats[0] = ItemManager.Instance.GetEquipedAcceleration(vehicle, -1);
+			CachedItemStats[1] = ItemManager.Instance.GetEquipedMaxSpeed(vehicle, -1);
+			CachedItemStats[2] = ItemManager.Instance.GetEquipedHandling(vehicle, -1);
+			CachedItemStats[3] = ItemManager.Instance.GetEquipedStrength(vehicle, -1);
 			
 			// The new-item caches are only refreshed while an upgrade is shown; otherwise they
 			// keep whatever was cached last, which FlashStatChanges still reads.
@@ -94,15 +94,15 @@ public static LeftDockManager Instance = null;
 			{
 				int ItemCat = UpgradesTableManager.Instance.GetItemCategory(RightDockManager.Instance.CurrentDisplayedUID);
 				
-				CachedNewItemCatStats[0] = (float)ItemManager.Instance.GetEquipedAcceleration(vehicle, ItemCat);
-				CachedNewItemCatStats[1] = (float)ItemManager.Instance.GetEquipedMaxSpeed(vehicle, ItemCat);
-				CachedNewItemCatStats[2] = (float)ItemManager.Instance.GetEquipedHandling(vehicle, ItemCat);
-				CachedNewItemCatStats[3] = (float)ItemManager.Instance.GetEquipedStrength(vehicle, ItemCat);
+				CachedNewItemCatStats[0] = ItemManager.Instance.GetEquipedAcceleration(vehicle, ItemCat);
+				CachedNewItemCatStats[1] = ItemManager.Instance.GetEquipedMaxSpeed(vehicle, ItemCat);
+				CachedNewItemCatStats[2] = ItemManager.Instance.GetEquipedHandling(vehicle, ItemCat);
+				CachedNewItemCatStats[3] = ItemManager.Instance.GetEquipedStrength(vehicle, ItemCat);
 				
-				CachedNewItemStats[0] = (float)UpgradesTableManager.Instance.GetItemAcceleration(RightDockManager.Instance.CurrentDisplayedUID);
-				CachedNewItemStats[1] = (float)UpgradesTableManager.Instance.GetItemMaxSpeed(RightDockManager.Instance.CurrentDisplayedUID);
-				CachedNewItemStats[2] = (float)UpgradesTableManager.Instance.GetItemHandling(RightDockManager.Instance.CurrentDisplayedUID);
-				CachedNewItemStats[3] = (float)UpgradesTableManager.Instance.GetItemStrength(RightDockManager.Instance.CurrentDisplayedUID);
+				CachedNewItemStats[0] = UpgradesTableManager.Instance.GetItemAcceleration(RightDockManager.Instance.CurrentDisplayedUID);
+				CachedNewItemStats[1] = UpgradesTableManager.Instance.GetItemMaxSpeed(RightDockManager.Instance.CurrentDisplayedUID);
+				CachedNewItemStats[2] = UpgradesTableManager.Instance.GetItemHandling(RightDockManager.Instance.CurrentDisplayedUID);
+				CachedNewItemStats[3] = UpgradesTableManager.Instance.GetItemStrength(RightDockManager.Instance.CurrentDisplayedUID);
 			}
 		}
 		
@@ -156,15 +156,15 @@ public static LeftDockManager Instance = null;
 	
 	public void DisplayVehicleStats(int VehicleID)
 	{
-		CachedVehicleStats[0] = (float)VehicleTableManager.Instance.GetVehicleAcceleration(VehicleID);
-		CachedVehicleStats[1] = (float)VehicleTableManager.Instance.GetVehicleMaxSpeed(VehicleID);
-		CachedVehicleStats[2] = (float)VehicleTableManager.Instance.GetVehicleHandling(VehicleID);
-		CachedVehicleStats[3] = (float)VehicleTableManager.Instance.GetVehicleStrength(VehicleID);
+		CachedVehicleStats[0] = VehicleTableManager.Instance.GetVehicleAcceleration(VehicleID);
+		CachedVehicleStats[1] = VehicleTableManager.Instance.GetVehicleMaxSpeed(VehicleID);
+		CachedVehicleStats[2] = VehicleTableManager.Instance.GetVehicleHandling(VehicleID);
+		CachedVehicleStats[3] = VehicleTableManager.Instance.GetVehicleStrength(VehicleID);
 		
-		CachedItemStats[0] = (float)ItemManager.Instance.GetEquipedAcceleration(VehicleID, -1);
-		CachedItemStats[1] = (float)ItemManager.Instance.GetEquipedMaxSpeed(VehicleID, -1);
-		CachedItemStats[2] = (float)ItemManager.Instance.GetEquipedHandling(VehicleID, -1);
-		CachedItemStats[3] = (float)ItemManager.Instance.GetEquipedStrength(VehicleID, -1);
+		CachedItemStats[0] = ItemManager.Instance.GetEquipedAcceleration(VehicleID, -1);
+		CachedItemStats[1] = ItemManager.Instance.GetEquipedMaxSpeed(VehicleID, -1);
+		CachedItemStats[2] = ItemManager.Instance.GetEquipedHandling(VehicleID, -1);
+		CachedItemStats[3] = ItemManager.Instance.GetEquipedStrength(VehicleID, -1);
 		
 		for (int i = 0; i < BarFill_VS.Count; i++)
 		{

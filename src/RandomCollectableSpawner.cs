@@ -70,7 +70,7 @@ public class RandomCollectableSpawner : MonoBehaviour {
 		}
 		Transform currentSpawn = possibleSpawns[lastSpawn];
 		// Earlier collectables are not removed, so a reused point can hold more than one.
-		GameObject newCollectable = (GameObject)Instantiate(collectableManager.Instance.collectableObject, currentSpawn.position, Quaternion.identity);
+		GameObject newCollectable = Instantiate(collectableManager.Instance.collectableObject, currentSpawn.position, Quaternion.identity);
 		activeSpawns.Add(newCollectable.transform);
 		lastSpawn = lastSpawn + 1;
 	}

@@ -57,7 +57,7 @@ public class TrafficManager : MonoBehaviour {
 		
 		for (int i = 0; i < MaxActiveTraffic; i++) {
 			// Templates are used in turn, e.g. 3 templates fill a pool of 10 as 0,1,2,0,1,2,...
-			TrafficData.Add(new TrafficDataStore((GameObject)Instantiate(TrafficTemplates[i % TrafficTemplates.Count], Vector3.zero, Quaternion.identity), false));
+			TrafficData.Add(new TrafficDataStore(Instantiate(TrafficTemplates[i % TrafficTemplates.Count], Vector3.zero, Quaternion.identity), false));
 		}
 	}
 	
@@ -96,7 +96,7 @@ public class TrafficManager : MonoBehaviour {
 					ActiveCollectables[ActiveColID].transform.position = TrafficSpawnPoints[i].SelfCachedPosition;
 					ActiveCollectables[ActiveColID].SetActive(true);
 				} else {
-					ActiveCollectables.Add((GameObject)Instantiate(CollectableTemplate, TrafficSpawnPoints[i].SelfCachedPosition, Quaternion.identity));
+					ActiveCollectables.Add(Instantiate(CollectableTemplate, TrafficSpawnPoints[i].SelfCachedPosition, Quaternion.identity));
 				}
 				
 				ActiveColID++;
@@ -142,7 +142,7 @@ public class TrafficManager : MonoBehaviour {
 				if (CurActiveTraffic < MaxActiveTraffic) {
 					// Spawn probability falls as traffic fills: with 4 of 10 active it is (10 - 4)
 					// / 10 * 0.8 = 0.48.
-					float ChanceProc = ((float)MaxActiveTraffic - (float)CurActiveTraffic)/(float)MaxActiveTraffic;
+					float ChanceProc = ((float)MaxActiveTraffic - CurActiveTraffic)/MaxActiveTraffic;
 					ChanceProc = ChanceProc * MaxDelayTime;
 					
 					float ChanceInc = Random.Range(0.0f, 1.0f);

@@ -110,7 +110,7 @@ public class VehicleTableManager : MonoBehaviour
 			else
 			{
 				// instance us a new icon
-				Icon = (GameObject)NGUITools.AddChild(SelfTable.gameObject, IconTemplate);
+				Icon = NGUITools.AddChild(SelfTable.gameObject, IconTemplate);
 				// The collider lets the new icon take touch input; the drag camera hook lets
 				// dragging on an icon scroll the viewport.
 				NGUITools.AddWidgetCollider(Icon);
