@@ -7,11 +7,11 @@ public class LookAtCameraWaypoint : MonoBehaviour {
 	void LateUpdate()
     {
 		
-		ArrowWaypointMapping ClassScript = ArrowWaypointMapping.Instance;
+		ArrowWaypointMapping WaypointMapping = ArrowWaypointMapping.Instance;
 		
         // Both distance lists must be non-empty; return mode compares up to three waypoint
         // entries, as many as the list holds.
-        if (ClassScript.WaypointInfo.Count <= 0 || ClassScript.CollectableInfo.Count <= 0)
+        if (WaypointMapping.WaypointInfo.Count <= 0 || WaypointMapping.CollectableInfo.Count <= 0)
 		{
 			return;
 		}
@@ -20,29 +20,29 @@ public class LookAtCameraWaypoint : MonoBehaviour {
 		{
 			// In return mode the arrow picks among the three nearest waypoints, comparing their camp
 			// distances, and points at the first one nearer camp than the next.
-			if (ClassScript.WaypointInfo.Count < 2 || CampDistance(ClassScript.WaypointInfo.Values[0]) < CampDistance(ClassScript.WaypointInfo.Values[1]))
+			if (WaypointMapping.WaypointInfo.Count < 2 || CampDistance(WaypointMapping.WaypointInfo.Values[0]) < CampDistance(WaypointMapping.WaypointInfo.Values[1]))
 			{
 				
-				Transform QWE = ClassScript.ArrowWaypoint[ClassScript.WaypointInfo.Values[0]];
+				Transform Target = WaypointMapping.ArrowWaypoint[WaypointMapping.WaypointInfo.Values[0]];
 				
-				Quaternion rotation = Quaternion.LookRotation((QWE.position - this.transform.position).normalized);
+				Quaternion rotation = Quaternion.LookRotation((Target.position - this.transform.position).normalized);
 				// Slerp by deltaTime*5 eases the arrow toward the target rather than snapping.
 				this.transform.rotation = Quaternion.Slerp(this.transform.rotation, rotation, Time.deltaTime * ArrowSpeedSmooth);
 			}
-			else if (ClassScript.WaypointInfo.Count < 3 || CampDistance(ClassScript.WaypointInfo.Values[1]) < CampDistance(ClassScript.WaypointInfo.Values[2]))
+			else if (WaypointMapping.WaypointInfo.Count < 3 || CampDistance(WaypointMapping.WaypointInfo.Values[1]) < CampDistance(WaypointMapping.WaypointInfo.Values[2]))
 			{
 				
-				Transform QWE = ClassScript.ArrowWaypoint[ClassScript.WaypointInfo.Values[1]];
+				Transform Target = WaypointMapping.ArrowWaypoint[WaypointMapping.WaypointInfo.Values[1]];
 				
-				Quaternion rotation = Quaternion.LookRotation((QWE.position - this.transform.position).normalized);
+				Quaternion rotation = Quaternion.LookRotation((Target.position - this.transform.position).normalized);
 				this.transform.rotation = Quaternion.Slerp(this.transform.rotation, rotation, Time.deltaTime * ArrowSpeedSmooth);
 			}
 			else
 			{
 				
-				Transform QWE = ClassScript.ArrowWaypoint[ClassScript.WaypointInfo.Values[2]];
+				Transform Target = WaypointMapping.ArrowWaypoint[WaypointMapping.WaypointInfo.Values[2]];
 				
-				Quaternion rotation = Quaternion.LookRotation((QWE.position - this.transform.position).normalized);
+				Quaternion rotation = Quaternion.LookRotation((Target.position - this.transform.position).normalized);
 				this.transform.rotation = Quaternion.Slerp(this.transform.rotation, rotation, Time.deltaTime * ArrowSpeedSmooth);
 			}
 		}
@@ -50,18 +50,18 @@ public class LookAtCameraWaypoint : MonoBehaviour {
 		{
 			// Otherwise it points at whichever is closer, the nearest waypoint or the nearest
 			// collectable, judged by the first key of each sorted list.
-			if (ClassScript.WaypointInfo.Keys[0] < ClassScript.CollectableInfo.Keys[0])
+			if (WaypointMapping.WaypointInfo.Keys[0] < WaypointMapping.CollectableInfo.Keys[0])
 			{
-				Transform QWE = ClassScript.ArrowWaypoint[ClassScript.WaypointInfo.Values[0]];
+				Transform Target = WaypointMapping.ArrowWaypoint[WaypointMapping.WaypointInfo.Values[0]];
 				
-				Quaternion rotation = Quaternion.LookRotation((QWE.position - this.transform.position).normalized);
+				Quaternion rotation = Quaternion.LookRotation((Target.position - this.transform.position).normalized);
 				this.transform.rotation = Quaternion.Slerp(this.transform.rotation, rotation, Time.deltaTime * ArrowSpeedSmooth);
 			}
 			else
 			{
-				Transform ASD = RandomCollectableSpawner.Instance.activeSpawns[ClassScript.CollectableInfo.Values[0]];
+				Transform Target = RandomCollectableSpawner.Instance.activeSpawns[WaypointMapping.CollectableInfo.Values[0]];
 				
-				Quaternion rotation = Quaternion.LookRotation((ASD.position - this.transform.position).normalized);
+				Quaternion rotation = Quaternion.LookRotation((Target.position - this.transform.position).normalized);
 				this.transform.rotation = Quaternion.Slerp(this.transform.rotation, rotation, Time.deltaTime * ArrowSpeedSmooth);
 			}
 		}
