@@ -298,7 +298,7 @@ public class AIHandler : MonoBehaviour
                         AIPosition + (AIUp * 0.5f) + (AIRight * 0.65f),                        
                     };
 
-                    Vector3[] RayCastDirections = new Vector3[10]
+                    Vector3[] RayCastTargets = new Vector3[10]
                     {
                         RayCastPositions[0] + (-AIForward * 10),
                         RayCastPositions[1] + (-AIForward * 10),
@@ -341,7 +341,7 @@ public class AIHandler : MonoBehaviour
                     {
                         // The direction is position minus target, so the "-AIForward" targets
                         // produce forward rays. Each ray is 10 units long.
-                        if(Physics.Raycast(RayCastPositions[i], (RayCastPositions[i]-RayCastDirections[i]).normalized, out RayCastInfo[i], 10))
+                        if(Physics.Raycast(RayCastPositions[i], (RayCastPositions[i]-RayCastTargets[i]).normalized, out RayCastInfo[i], 10))
                         {
                             if (RayCastInfo[i].collider.CompareTag("CityObstacles"))
                             {
@@ -534,7 +534,7 @@ public class AIHandler : MonoBehaviour
                         RayBlockCheck = 1;
                     }
 
-                    float CheckDriftVal = new Vector2(Vector3.Dot(rigidbody.velocity, AIForward), Vector3.Dot(rigidbody.velocity, AIRight)).magnitude;
+                    float PlanarSpeed = new Vector2(Vector3.Dot(rigidbody.velocity, AIForward), Vector3.Dot(rigidbody.velocity, AIRight)).magnitude;
 
                     // When scared enough, the car brakes half and cuts throttle. Once its planar
                     // speed rounds to zero, it is pulled over and a random fine message is shown,
@@ -544,7 +544,7 @@ public class AIHandler : MonoBehaviour
                         RayBlockCheck = 0.5f;
                         CheckAccelVal = 0;
 
-                        if (Mathf.RoundToInt(CheckDriftVal) == 0)
+                        if (Mathf.RoundToInt(PlanarSpeed) == 0)
                         {                            
                             ToggleAIBrain(false);
 
@@ -559,11 +559,11 @@ public class AIHandler : MonoBehaviour
                     SetCarAcceleration(Mathf.Clamp(CheckAccelVal / NavAgent.speed * AcceleratorBias, -1, 1));
 
                     if (IsReversing)
-                        CheckDriftVal = -CheckDriftVal;
+                        PlanarSpeed = -PlanarSpeed;
 
                     // While rolling backwards, the steering sign flips so the car turns the way
                     // the path wants.
-                    SetCarSteering(CheckDriftVal >= 0 ? NavigationBias : NavigationBias >= 0 ? -NavigationBias : Mathf.Abs(NavigationBias));
+                    SetCarSteering(PlanarSpeed >= 0 ? NavigationBias : NavigationBias >= 0 ? -NavigationBias : Mathf.Abs(NavigationBias));
 
                     // On a very sharp turn at speed, the handbrake is pulled to swing the car
                     // around.

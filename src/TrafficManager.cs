@@ -136,23 +136,23 @@ public class TrafficManager : MonoBehaviour {
 			
 			SpawnCooldown[i] -= TimeOffset;
 			if (SpawnCooldown[i] <= 0) {
-				float MaxDelayTime = 0.8f;
-				float SpawnChance = 3.0f;
+				float SpawnChance = 0.8f;
+				float SpawnDelay = 3.0f;
 			
 				if (CurActiveTraffic < MaxActiveTraffic) {
 					// Spawn probability falls as traffic fills: with 4 of 10 active it is (10 - 4)
 					// / 10 * 0.8 = 0.48.
 					float ChanceProc = ((float)MaxActiveTraffic - CurActiveTraffic)/MaxActiveTraffic;
-					ChanceProc = ChanceProc * MaxDelayTime;
+					ChanceProc = ChanceProc * SpawnChance;
 					
 					float ChanceInc = Random.Range(0.0f, 1.0f);
 					if (ChanceInc <= ChanceProc) {
 						SpawnVehicle(i);
 						// A spawn blocks the whole group for 3 to 6 s; a failed roll retries the
 						// group within 0 to 1.5 s.
-						SetGroupCooldown(GroupID, ((ChanceInc + 1) * SpawnChance));
+						SetGroupCooldown(GroupID, ((ChanceInc + 1) * SpawnDelay));
 					} else {
-						SetGroupCooldown(GroupID, ChanceInc * (SpawnChance / 2.0f));
+						SetGroupCooldown(GroupID, ChanceInc * (SpawnDelay / 2.0f));
 					}
 				}
 			}
