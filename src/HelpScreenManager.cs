@@ -242,9 +242,9 @@ public class HelpScreenManager : MonoBehaviour
     {
         // The count is taken before adding. A pop starts only if the queue was empty; otherwise
         // the message waits for the current one to finish.
-        int WasEmpty = Notifications.Count;
+        int QueuedBefore = Notifications.Count;
         Notifications.Add(new NotificationQueue(title, message));
-        if (WasEmpty <= 0) MessagePop();
+        if (QueuedBefore <= 0) MessagePop();
     }
     private void MessagePop()
     {

@@ -41,7 +41,7 @@ public static LeftDockManager Instance = null;
 	private List<UISprite> CachedBarSprites = new List<UISprite>();
 	
 	private bool FlashStateNew = false;
-	private float TestCounter = 0f;
+	private float FlashTimer = 0f;
 	
 	private EventDelegate RemoveOnFinish = null;
 	
@@ -214,13 +214,13 @@ public static LeftDockManager Instance = null;
 	
 	public void FlashStatChanges()
 	{
-		TestCounter += Time.deltaTime;
+		FlashTimer += Time.deltaTime;
 		
 		// The flash toggles every half second, and bars are only rewritten on a toggle, so between
 		// toggles this returns with nothing changed.
-		if (TestCounter >= 0.5f)
+		if (FlashTimer >= 0.5f)
 		{
-			TestCounter = 0f;
+			FlashTimer = 0f;
 			FlashStateNew = !FlashStateNew;
 		}
 		else

@@ -65,8 +65,8 @@ public class VehicleManager : MonoBehaviour {
 	// Ownage list var
 	public List<VehicleDataStore> VehicleInfo = new List<VehicleDataStore> ();
 
-	// WASD Key Raw Down
-	List<bool> WKKD = new List<bool> { false, false, false, false, false };
+	// Up, down, space, left and right: held last frame
+	List<bool> KeysHeld = new List<bool> { false, false, false, false, false };
 
 	void Awake() {
 		Instance = this;
@@ -89,41 +89,41 @@ public class VehicleManager : MonoBehaviour {
 		}
 
 		// Check if key has been undone
-		if (WKKD [0] || WKKD [1]) {
-			WKKD [0] = false;
-			WKKD [1] = false;
+		if (KeysHeld [0] || KeysHeld [1]) {
+			KeysHeld [0] = false;
+			KeysHeld [1] = false;
 			VehicleSetupManager.Instance.SetCarAcceleration (false);
 		}
-		if (WKKD[2]) {
-			WKKD [2] = false;
+		if (KeysHeld[2]) {
+			KeysHeld [2] = false;
 			VehicleSetupManager.Instance.SetCarHandbrake (false);
 		}
-		if (WKKD [3] || WKKD[4]) {
-			WKKD [3] = false;
-			WKKD [4] = false;
+		if (KeysHeld [3] || KeysHeld[4]) {
+			KeysHeld [3] = false;
+			KeysHeld [4] = false;
 			VehicleSetupManager.Instance.SetCarSteering (false);
 		}
 
 		// Check for key presses (after they've been undone)
 		if (Input.GetKey (KeyCode.UpArrow)) {		// Accelerate
 			VehicleSetupManager.Instance.SetCarAcceleration (1.0f);
-			WKKD [0] = true;
+			KeysHeld [0] = true;
 		}
 		if (Input.GetKey (KeyCode.DownArrow)) {		// Reverse
 			VehicleSetupManager.Instance.SetCarAcceleration (-1.0f);
-			WKKD [1] = true;
+			KeysHeld [1] = true;
 		}
 		if (Input.GetKey (KeyCode.Space)) {		// Handbrake
 			VehicleSetupManager.Instance.SetCarHandbrake (1.0f);
-			WKKD [2] = true;
+			KeysHeld [2] = true;
 		}
 		if (Input.GetKey (KeyCode.LeftArrow)) {		// Steer left
 			VehicleSetupManager.Instance.SetCarSteering (-1.0f);
-			WKKD [3] = true;
+			KeysHeld [3] = true;
 		}
 		if (Input.GetKey (KeyCode.RightArrow)) {	// Steer right
 			VehicleSetupManager.Instance.SetCarSteering (1.0f);
-			WKKD [4] = true;
+			KeysHeld [4] = true;
 		}
 	}
 
@@ -134,16 +134,16 @@ public class VehicleManager : MonoBehaviour {
 				try {
 					BinaryFormatter Deserializer = new BinaryFormatter();
 					Deserializer.Binder = new VehicleDataBinder();
-					MemoryStream Data2 = null;
+					MemoryStream DataStream = null;
 					try {
-						Data2 = new MemoryStream (Convert.FromBase64String(Data));
+						DataStream = new MemoryStream (Convert.FromBase64String(Data));
 					} catch (FormatException e) {
 						Debug.Log ("Load data serialization failed! Reason: " + e.Message);
 						// Rethrown, so corrupt save data stops loading instead of running with
 						// partial state.
 						throw;
 					}
-					VehicleInfo = (List<VehicleDataStore>)Deserializer.Deserialize (Data2);
+					VehicleInfo = (List<VehicleDataStore>)Deserializer.Deserialize (DataStream);
 				} catch (SerializationException e) {
 					Debug.Log ("Load data serialization failed! Reason: " + e.Message);
 					throw;
