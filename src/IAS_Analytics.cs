@@ -13,12 +13,12 @@ public class IAS_Grouping {
 }
 
 public class IAS_Analytics {
-	private string SWH;
-	private string DID;
-	private string PID;
-	private string BID;
-	private string AVR;
-	private string SLA;
+	private string ScreenResolution;
+	private string DeviceID;
+	private string PropertyID;
+	private string BundleID;
+	private string AppVersion;
+	private string Language;
 	
 	#region Constructor
 
@@ -27,12 +27,12 @@ public class IAS_Analytics {
 	/// IAS_Manager.Instance must already exist.
 	/// </summary>
 	public IAS_Analytics(){
-		SWH = Screen.width + "x" + Screen.height;
-		DID = WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier);
-		PID = WWW.EscapeURL("UA-00000000-0");
-		BID = WWW.EscapeURL(IAS_Manager.Instance.BundleID);
-		AVR = WWW.EscapeURL(IAS_Manager.Instance.AppVersion);
-		SLA = Application.systemLanguage.ToString().ToLower();
+		ScreenResolution = Screen.width + "x" + Screen.height;
+		DeviceID = WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier);
+		PropertyID = WWW.EscapeURL("UA-00000000-0");
+		BundleID = WWW.EscapeURL(IAS_Manager.Instance.BundleID);
+		AppVersion = WWW.EscapeURL(IAS_Manager.Instance.AppVersion);
+		Language = Application.systemLanguage.ToString().ToLower();
 	}
 	
 	#endregion
@@ -42,54 +42,54 @@ public class IAS_Analytics {
 	/// <summary>
 	/// Sends a Measurement Protocol event hit. The text fields are URL-escaped first.
 	/// </summary>
-	public void LogEvent(string C, string A, string L = null, int V = 0){
-		C = WWW.EscapeURL(C);
-		A = WWW.EscapeURL(A);
-		L = WWW.EscapeURL(L);
+	public void LogEvent(string Category, string Action, string Label = null, int Value = 0){
+		Category = WWW.EscapeURL(Category);
+		Action = WWW.EscapeURL(Action);
+		Label = WWW.EscapeURL(Label);
 		
 		string URL = string.Empty;
 		URL += "http://www.google-analytics.com/collect?v=1";
-		URL += "&ul=" + SLA;
+		URL += "&ul=" + Language;
 		URL += "&t=event";
-		URL += "&sr=" + SWH;
-		URL += "&an=" + BID;
-		URL += "&tid=" + PID;
-		URL += "&aid=" + BID;
+		URL += "&sr=" + ScreenResolution;
+		URL += "&an=" + BundleID;
+		URL += "&tid=" + PropertyID;
+		URL += "&aid=" + BundleID;
 		// The device identifier serves as client id, so every hit from this device counts as the
 		// same client.
-		URL += "&cid=" + DID;
+		URL += "&cid=" + DeviceID;
 		URL += "&_u=.sB";
-		URL += "&av=" + AVR;
+		URL += "&av=" + AppVersion;
 		URL += "&_v=ma1b3";
-		URL += "&ec=" + C;
-		URL += "&ea=" + A;
-		URL += "&ev=" + V;
-		URL += "&el=" + L;
+		URL += "&ec=" + Category;
+		URL += "&ea=" + Action;
+		URL += "&ev=" + Value;
+		URL += "&el=" + Label;
 		URL += "&qt=2500";
 		URL += "&z=185";
 		IAS_Manager.Instance.ProcessRequest(URL);
 	}
 
 	/// <summary>
-	/// Sends an exception hit; exf is 1 when F marks the error as fatal and 0 otherwise.
+	/// Sends an exception hit; exf is 1 when IsFatal marks the error as fatal and 0 otherwise.
 	/// </summary>
-	public void LogError(string D, bool F = false){
-		D = WWW.EscapeURL(D);
+	public void LogError(string Description, bool IsFatal = false){
+		Description = WWW.EscapeURL(Description);
 		
 		string URL = string.Empty;
 		URL += "http://www.google-analytics.com/collect?v=1";
-		URL += "&ul=" + SLA;
+		URL += "&ul=" + Language;
 		URL += "&t=exception";
-		URL += "&sr=" + SWH;
-		URL += "&an=" + BID;
-		URL += "&tid=" + PID;
-		URL += "&aid=" + BID;
-		URL += "&cid=" + DID;
+		URL += "&sr=" + ScreenResolution;
+		URL += "&an=" + BundleID;
+		URL += "&tid=" + PropertyID;
+		URL += "&aid=" + BundleID;
+		URL += "&cid=" + DeviceID;
 		URL += "&_u=.sB";
-		URL += "&av=" + AVR;
+		URL += "&av=" + AppVersion;
 		URL += "&_v=ma1b3";
-		URL += "&exd=" + D;
-		URL += "&exf=" + (F ? 1 : 0);
+		URL += "&exd=" + Description;
+		URL += "&exf=" + (IsFatal ? 1 : 0);
 		URL += "&qt=2500";
 		URL += "&z=185";
 		IAS_Manager.Instance.ProcessRequest(URL);

@@ -170,104 +170,104 @@ public class PropertyManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// HC picks past-tense text for a completed achievement or instruction text for an open one. An
+	/// IsCompleted picks past-tense text for a completed achievement or instruction text for an open one. An
 	/// ID with no case returns an empty string.
 	/// </summary>
-	public string GetAchivementDescription(int AchievementID, bool HC) {
+	public string GetAchivementDescription(int AchievementID, bool IsCompleted) {
 		string ReturnString = string.Empty;
 		switch (AchievementID)
 		{
 		/* Collect a total of 15, 30, 100, 200, 500, 1000 bonus coins */
 		case 0:
-			ReturnString = HC ? "Collected a total of 15 bonus coins!" : "Collect a total of 15 bonus coins";
+			ReturnString = IsCompleted ? "Collected a total of 15 bonus coins!" : "Collect a total of 15 bonus coins";
 			break;
 		case 3:
-			ReturnString = HC ? "Collected a total of 30 bonus coins!" : "Collect a total of 30 bonus coins";
+			ReturnString = IsCompleted ? "Collected a total of 30 bonus coins!" : "Collect a total of 30 bonus coins";
 			break;
 		case 7:
-			ReturnString = HC ? "Collected a total of 100 bonus coins!" : "Collect a total of 100 bonus coins";
+			ReturnString = IsCompleted ? "Collected a total of 100 bonus coins!" : "Collect a total of 100 bonus coins";
 			break;
 		case 12:
-			ReturnString = HC ? "Collected a total of 200 bonus coins!" : "Collect a total of 200 bonus coins";
+			ReturnString = IsCompleted ? "Collected a total of 200 bonus coins!" : "Collect a total of 200 bonus coins";
 			break;
 		case 20:
-			ReturnString = HC ? "Collected a total of 500 bonus coins!" : "Collect a total of 500 bonus coins";
+			ReturnString = IsCompleted ? "Collected a total of 500 bonus coins!" : "Collect a total of 500 bonus coins";
 			break;
 		case 25:
-			ReturnString = HC ? "Collected a total of 1000 bonus coins!" : "Collect a total of 1000 bonus coins";
+			ReturnString = IsCompleted ? "Collected a total of 1000 bonus coins!" : "Collect a total of 1000 bonus coins";
 			break;
 		/* Drift for a total of 15s, 30s, 100s, 200s, 500s, 1000 seconds */
 		case 1:
-			ReturnString = HC ? "Drifted for a total of 15 seconds!" : "Drift for a total of 15 seconds";
+			ReturnString = IsCompleted ? "Drifted for a total of 15 seconds!" : "Drift for a total of 15 seconds";
 			break;
 		case 4:
-			ReturnString = HC ? "Drifted for a total of 30 seconds!" : "Drift for a total of 30 seconds";
+			ReturnString = IsCompleted ? "Drifted for a total of 30 seconds!" : "Drift for a total of 30 seconds";
 			break;
 		case 11:
-			ReturnString = HC ? "Drifted for a total of 100 seconds!" : "Drift for a total of 100 seconds";
+			ReturnString = IsCompleted ? "Drifted for a total of 100 seconds!" : "Drift for a total of 100 seconds";
 			break;
 		case 16:
-			ReturnString = HC ? "Drifted for a total of 200 seconds!" : "Drift for a total of 200 seconds";
+			ReturnString = IsCompleted ? "Drifted for a total of 200 seconds!" : "Drift for a total of 200 seconds";
 			break;
 		case 21:
-			ReturnString = HC ? "Drifted for a total of 500 seconds!" : "Drift for a total of 500 seconds";
+			ReturnString = IsCompleted ? "Drifted for a total of 500 seconds!" : "Drift for a total of 500 seconds";
 			break;
 		case 23:
-			ReturnString = HC ? "Drifted for a total of 1000 seconds!" : "Drift for a total of 1000 seconds";
+			ReturnString = IsCompleted ? "Drifted for a total of 1000 seconds!" : "Drift for a total of 1000 seconds";
 			break;
 		/* Spend a total of 15s, 30s, 100s, 200s, 500s and 1000 seconds mid-air doing jumps */
 		case 5:
-			ReturnString = HC ? "Spent a total of 15 seconds mid-air doing jumps!" : "Spend a total of 15 seconds mid-air doing jumps";
+			ReturnString = IsCompleted ? "Spent a total of 15 seconds mid-air doing jumps!" : "Spend a total of 15 seconds mid-air doing jumps";
 			break;
 		case 9:
-			ReturnString = HC ? "Spent a total of 30 seconds mid-air doing jumps!" : "Spend a total of 30 seconds mid-air doing jumps";
+			ReturnString = IsCompleted ? "Spent a total of 30 seconds mid-air doing jumps!" : "Spend a total of 30 seconds mid-air doing jumps";
 			break;
 		case 14:
-			ReturnString = HC ? "Spent a total of 100 seconds mid-air doing jumps!" : "Spend a total of 100 seconds mid-air doing jumps";
+			ReturnString = IsCompleted ? "Spent a total of 100 seconds mid-air doing jumps!" : "Spend a total of 100 seconds mid-air doing jumps";
 			break;
 		case 22:
-			ReturnString = HC ? "Spent a total of 200 seconds mid-air doing jumps!" : "Spend a total of 200 seconds mid-air doing jumps";
+			ReturnString = IsCompleted ? "Spent a total of 200 seconds mid-air doing jumps!" : "Spend a total of 200 seconds mid-air doing jumps";
 			break;
 		case 24:
-			ReturnString = HC ? "Spent a total of 500 seconds mid-air doing jumps!" : "Spend a total of 500 seconds mid-air doing jumps";
+			ReturnString = IsCompleted ? "Spent a total of 500 seconds mid-air doing jumps!" : "Spend a total of 500 seconds mid-air doing jumps";
 			break;
 		case 26:
-			ReturnString = HC ? "Spent a total of 1000 seconds mid-air doing jumps!" : "Spend a total of 1000 seconds mid-air doing jumps";
+			ReturnString = IsCompleted ? "Spent a total of 1000 seconds mid-air doing jumps!" : "Spend a total of 1000 seconds mid-air doing jumps";
 			break;
 		/* Play for a total of 10m, 30m, 1 hour, 5 hours, 12 hours and 24 hours */
 		case 2:
-			ReturnString = HC ? "Played for a total of 10 minutes!" : "Play for a total of 10 minutes";
+			ReturnString = IsCompleted ? "Played for a total of 10 minutes!" : "Play for a total of 10 minutes";
 			break;
 		case 6:
-			ReturnString = HC ? "Played for a total of 30 minutes!" : "Play for a total of 30 minutes";
+			ReturnString = IsCompleted ? "Played for a total of 30 minutes!" : "Play for a total of 30 minutes";
 			break;
 		case 8:
-			ReturnString = HC ? "Played for a total of 1 hour!" : "Play for a total of 1 hour";
+			ReturnString = IsCompleted ? "Played for a total of 1 hour!" : "Play for a total of 1 hour";
 			break;
 		case 13:
-			ReturnString = HC ? "Played for a total of 5 hours!" : "Play for a total of 5 hours";
+			ReturnString = IsCompleted ? "Played for a total of 5 hours!" : "Play for a total of 5 hours";
 			break;
 		case 15:
-			ReturnString = HC ? "Played for a total of 12 hours!" : "Play for a total of 12 hours";
+			ReturnString = IsCompleted ? "Played for a total of 12 hours!" : "Play for a total of 12 hours";
 			break;
 		case 18:
-			ReturnString = HC ? "Played for a total of 24 hours!" : "Play for a total of 24 hours";
+			ReturnString = IsCompleted ? "Played for a total of 24 hours!" : "Play for a total of 24 hours";
 			break;
 		/* Hold a single drift for 10 seconds. */
 		case 10:
-			ReturnString = HC ? "Held a single drift for 10 seconds!" : "Hold a single drift for 10 seconds";
+			ReturnString = IsCompleted ? "Held a single drift for 10 seconds!" : "Hold a single drift for 10 seconds";
 			break;
 		/* Hold your car on 2 wheels for 5 seconds. */
 		case 17:
-			ReturnString = HC ? "Held your car on 2 wheels for 5 seconds!" : "Hold your car on 2 wheels for 5 seconds";
+			ReturnString = IsCompleted ? "Held your car on 2 wheels for 5 seconds!" : "Hold your car on 2 wheels for 5 seconds";
 			break;
 		/* Purchase all vehicles */
 		case 19:
-			ReturnString = HC ? "Purchased all vehicles!" : "Purchase all vehicles";
+			ReturnString = IsCompleted ? "Purchased all vehicles!" : "Purchase all vehicles";
 			break;
 		/* Purchase all upgrades */
 		case 27:
-			ReturnString = HC ? "Purchased all upgrades for all vehicles! (Congratulations!)" : "Purchase all upgrades for all vehicles";
+			ReturnString = IsCompleted ? "Purchased all upgrades for all vehicles! (Congratulations!)" : "Purchase all upgrades for all vehicles";
 			break;
 		}
 		
