@@ -29,7 +29,7 @@ public abstract class DriveTest : GameTest {
 	}
 }
 
-/// <summary>Jobs 12-20: the drive, played through the host's typed commands.</summary>
+/// <summary>The drive, played through the host's typed commands.</summary>
 public class DrivingTests : DriveTest {
 	static int Percent(string Text) {
 		return int.Parse (Text.TrimEnd ('%'));

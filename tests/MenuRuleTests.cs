@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>The rules and branches the menu jobs rest on.</summary>
+/// <summary>The rules and branches the menu rests on.</summary>
 public class MenuRuleTests : MenuTest {
 	static string Serialized(object Data) {
 		MemoryStream Stream = new MemoryStream ();

@@ -26,7 +26,7 @@ public abstract class MenuTest : GameTest {
 	}
 }
 
-/// <summary>The menu level's jobs (JOBS.md 1–11), each played from the start with typed commands.</summary>
+/// <summary>The menu level, each screen and purchase played from the start with typed commands.</summary>
 public class MenuTests : MenuTest {
 
 	[Fact]
