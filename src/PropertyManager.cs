@@ -170,8 +170,8 @@ public class PropertyManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// IsCompleted picks past-tense text for a completed achievement or instruction text for an open one. An
-	/// ID with no case returns an empty string.
+	/// IsCompleted picks past-tense text for a completed achievement or instruction text for an open one.
+	/// An ID with no case returns an empty string.
 	/// </summary>
 	public string GetAchivementDescription(int AchievementID, bool IsCompleted) {
 		string ReturnString = string.Empty;
